@@ -1,0 +1,23 @@
+using System;
+
+[Serializable]
+public class BundleItem
+{
+    public string name;
+    public string descName;
+    public int price;
+
+    public BundleItem()
+    { }
+
+    public BundleItem(string bundleName, string description, int p)
+    {
+        name = bundleName;
+        descName = description;
+        price = p;
+    }
+    public override String ToString()
+    {
+        return "Name: [" + name + "], desc [" + descName + "], price: [" + price + "]";
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only an empty drag handler.
+/// </summary>
+public class DragableManager : MonoBehaviour {
+
+	public void OnDrag(){
+
+	}
+
+}

@@ -1,0 +1,46 @@
+using Velnotia.SimEngine;
+using System.Collections;
+using UnityEngine;
+
+[RequireComponent(typeof(LiveSystem))]
+[RequireComponent(typeof(QuestItem))]
+public class QuestChanger : MonoBehaviour
+{
+    /// <summary>
+    /// Static, so every QuestChanger shares it. One quest switch runs at a time across all
+    /// instances.
+    /// </summary>
+    static bool isNewQuestProccess = false;
+
+    void Start()
+    {
+    }
+
+    void OnChangeQuestState()
+    {
+        if (QuestController.Instance.QuestCompelted(QuestController.Instance.CurrentQuest.questId)&& isNewQuestProccess == false)
+        {
+            isNewQuestProccess = true;
+            StartCoroutine(WaitBeforeActivateNewQuest());
+        }
+    }
+
+    void OnDestroy()
+    {
+    }
+
+    /// <summary>
+    /// Closes the current quest, waits 5 s, then reopens the current quest as active and clears the
+    /// shared flag.
+    /// </summary>
+    IEnumerator WaitBeforeActivateNewQuest()
+    {
+        QuestController.Instance.SetCurrentQuestState(QuestController.QuestState.QUEST_CLOSED);
+        yield return new WaitForSeconds(5);
+
+        // Activate the new quest
+        Debug.Log("Activate new quest");
+        QuestController.Instance.SetCurrentQuestState(QuestController.QuestState.QUEST_ACTIVE);
+        isNewQuestProccess = false;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Velnotia.CameraTools
+{
+    public class CameraAlign : MonoBehaviour
+    {
+        
+    }
+}

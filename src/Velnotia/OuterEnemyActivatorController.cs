@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Velnotia {
+
+	/// <summary>
+	/// Unity adds a Collider whenever this is attached.
+	/// </summary>
+	[RequireComponent(typeof(Collider))]
+	public class OuterEnemyActivatorController : MonoBehaviour {
+	}
+}

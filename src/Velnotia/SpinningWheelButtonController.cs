@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Velnotia
+{
+    public class SpinningWheelButtonController : MonoBehaviour
+    {
+
+        public void OnBtnClickAction()
+        {
+            WheelController.I.OpenWheelWindow();
+        }
+
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using I2.Loc;
+using Velnotia;
+
+/// <summary>
+/// Adds no behaviour and inherits everything from ICanvasController.
+/// </summary>
+public class WinterfellCanvasController : ICanvasController
+{
+    public WinterfellCanvasController(UILinkSaver uiLinkSaver, RectTransform rectTransform) : base(uiLinkSaver, rectTransform)
+    {
+    }
+}
