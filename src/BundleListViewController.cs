@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Velnotia.CrossPromo;
 using Velnotia.Notifications;
 using Velnotia;
 using Velnotia.BoomLib;
@@ -193,7 +192,7 @@ public class BundleListViewController : MonoBehaviour
         // Play button action
         view.playButton.onClick.AddListener(() =>
         {
-            if (RpgPlayerController.Instance.RPGSYS.CurrentLevel < Config.GameConfig.MinDlcLevel && !RpgData.PurchasedSeasonPass)
+            if (RpgPlayerController.Instance.RPGSYS.CurrentLevel < Velnotia.Config.GameConfig.MinDlcLevel && !RpgData.PurchasedSeasonPass)
             {
                 ShowWindow("NeedHigherLevelKey");
                 return;
@@ -208,7 +207,7 @@ public class BundleListViewController : MonoBehaviour
         // Download button action
         view.downloadButton.onClick.AddListener(() =>
         { 
-            if (RpgPlayerController.Instance != null && RpgPlayerController.Instance.RPGSYS.CurrentLevel < Config.GameConfig.MinDlcLevel && !RpgData.PurchasedSeasonPass)
+            if (RpgPlayerController.Instance != null && RpgPlayerController.Instance.RPGSYS.CurrentLevel < Velnotia.Config.GameConfig.MinDlcLevel && !RpgData.PurchasedSeasonPass)
             {
                 ShowWindow("NeedHigherLevelKey");
                 return;
@@ -225,7 +224,7 @@ public class BundleListViewController : MonoBehaviour
                 return;
             }
 
-            if (RpgPlayerController.Instance != null && RpgPlayerController.Instance.RPGSYS.CurrentLevel < Config.GameConfig.MinDlcLevel)
+            if (RpgPlayerController.Instance != null && RpgPlayerController.Instance.RPGSYS.CurrentLevel < Velnotia.Config.GameConfig.MinDlcLevel)
             {
                 ShowWindow("NeedHigherLevelKey");
                 return;

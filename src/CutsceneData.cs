@@ -15,8 +15,7 @@ public enum CutsceneCharacter {
 /// <summary>
 /// One cutscene line with its speaker, text, audio key and icon.
 /// </summary>
-[System.Serializable]
-public class PhraseData {
+public partial class PhraseData {
     public CutsceneCharacter character;
     public string phrase;
     public string audiowKey;

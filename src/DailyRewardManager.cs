@@ -55,16 +55,16 @@ public class DailyRewardManager : MonoBehaviour
     {
         var curTime = TimelineUtils.CurrentTimeMilis();
         var dt = curTime - LastCheckedTime;
-        var maxTime = 2 * TimelineUtils.oneDay;
+        var maxTime = 2 * TimelineUtils.DAY_IN_MILLISECONS;
        
         // Within a day of the last claim, only a fresh cycle is rewarded, so reopening the app
         // that day gives nothing.
-        if(dt < TimelineUtils.oneDay)
+        if(dt < TimelineUtils.DAY_IN_MILLISECONS)
         {
             if(OpenedDay == 0)
                 RewardUser();
         } 
-        else if(dt >= TimelineUtils.oneDay && dt < maxTime) 
+        else if(dt >= TimelineUtils.DAY_IN_MILLISECONS && dt < maxTime) 
         {
             RewardUser();
         } 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Velnotia;
 using Velnotia.Notifications;
-using Velnotia.Analytics;
 using System.IO;
 
 public class PhotoBoothController : MonoBehaviour {

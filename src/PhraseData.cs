@@ -1,11 +1,10 @@
 using UnityEngine;
-using SimpleLocalization;
 
 /// <summary>
 /// One voiced phrase: a text key with English and Russian clips.
 /// </summary>
 [System.Serializable]
-public class PhraseData {
+public partial class PhraseData {
 	public string phraseKey;
 	public AudioClip audioEn;
 	public AudioClip audioRu;

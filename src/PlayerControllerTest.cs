@@ -42,13 +42,6 @@ public class PlayerControllerTest : MonoBehaviour
     private bool _isIncAttackSkillActive;
 
 
-    class CombatData
-    {
-        public float Distance { get; set; }
-        public float Angle { get; set; }
-        public Boolean CanAttack { get; set; }
-    }
-
     /// <summary>
     /// Vector3.Angle is unsigned (0 to 180), so hitAngle is a half-cone. For example, 45 allows
     /// targets within a 90 degree wedge in front.
@@ -501,4 +494,11 @@ public class PlayerControllerTest : MonoBehaviour
     {
         return Input.GetKeyDown("joystick 1 button 2");
     }
+}
+
+public class CombatData
+{
+    public float Distance { get; set; }
+    public float Angle { get; set; }
+    public Boolean CanAttack { get; set; }
 }

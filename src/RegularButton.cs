@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Velnotia.Analytics;
 using UnityEngine.Events;
 
 public class RegularButton : AbstractButton

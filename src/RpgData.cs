@@ -1,7 +1,6 @@
 using System.Text;
 using Velnotia;
-using ArabicSupport;
-using Assets.Scripts.AdditionalUI;
+using RpgDataUtils = LocalStorage;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Velnotia.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 

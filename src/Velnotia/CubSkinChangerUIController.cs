@@ -75,7 +75,7 @@ namespace Velnotia
 			}
 			else
 			{
-				SkinManager.Instance.BuySkin();
+				SkinManager.Instance.BuySkin(false);
 			}
 		}
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using Velnotia.Ads;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,7 +22,7 @@ namespace Velnotia
 
 		public void ShowNotification(AdsController.Reward reward, string term)
 		{
-			if (reward == AdsController.Reward.MONEY)
+			if (reward == AdsController.Reward.COINS)
 			{
 				Gold.SetActive(true);
 				Meat.SetActive(false);

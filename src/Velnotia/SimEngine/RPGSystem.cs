@@ -109,7 +109,7 @@ namespace Velnotia.SimEngine
         public void addSpeedLevel(int amount)
         {
             speedLevel += amount;
-            dataHandler.setPlayerRunSpeed(speedLevel);
+            dataHandler.setPlayerSpeedLevel(speedLevel);
         }
 
         public void addFamilyMember()
