@@ -1,4 +1,5 @@
 using UnityEngine;
+using Velnotia;
 
 public class MakeLoveController : MonoBehaviour
 {
@@ -22,5 +23,18 @@ public class MakeLoveController : MonoBehaviour
 		}
 		LoveParticleSystem.gameObject.SetActive(state);
 		IsMakingLove = state;
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		// The player meeting the mate plays the love effect; halfway through, the mate is found, once.
+		if (RpgData.FindMate || IsMakingLove || !RpgUtils.IsPlayer(other.gameObject))
+		{
+			return;
+		}
+		ShowLove(true);
+		MakeLoveUIController.Instance.OnLoveEffectMiddle = () => { RpgData.FindMate = true; AnalyticsController.FindMate(); };
+		MakeLoveUIController.Instance.OnLoveEffectFinished = () => ShowLove(false);
+		MakeLoveUIController.Instance.Open();
 	}
 }

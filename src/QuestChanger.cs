@@ -14,6 +14,7 @@ public class QuestChanger : MonoBehaviour
 
     void Start()
     {
+        if (QuestController.Instance != null) QuestController.Instance.OnQuestStateChanged += OnChangeQuestState;
     }
 
     void OnChangeQuestState()
@@ -27,6 +28,7 @@ public class QuestChanger : MonoBehaviour
 
     void OnDestroy()
     {
+        if (QuestController.Instance != null) QuestController.Instance.OnQuestStateChanged -= OnChangeQuestState;
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a collect quest in QuestData.
+/// </summary>
+public enum QuestType
+{
+    QUEST_COLLECT
+}

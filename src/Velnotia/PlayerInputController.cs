@@ -1,0 +1,34 @@
+using CnControls;
+using UnityEngine;
+
+namespace Velnotia
+{
+    /// <summary>
+    /// Keeps the current player input, read each frame from the on-screen joystick or, when it is
+    /// idle, the keys.
+    /// </summary>
+    public class PlayerInputController : MonoBehaviour
+    {
+        public static PlayerInputController Instance;
+
+        public PlayerInput Current { get; set; }
+
+        private void Awake()
+        {
+            Instance = this;
+            Current = new PlayerInput();
+        }
+
+        private void Update()
+        {
+            Current.Horizontal = ReadAxis("Horizontal");
+            Current.Vertical = ReadAxis("Vertical");
+        }
+
+        private static float ReadAxis(string axisName)
+        {
+            float cnAxis = CnInputManager.GetAxis(axisName);
+            return cnAxis != 0f ? cnAxis : Input.GetAxis(axisName);
+        }
+    }
+}

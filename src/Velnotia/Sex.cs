@@ -1,0 +1,8 @@
+namespace Velnotia
+{
+    public enum Sex
+    {
+        Boy,
+        Girl
+    }
+}

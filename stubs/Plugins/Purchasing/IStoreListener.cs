@@ -1,0 +1,14 @@
+// Stand-in for Unity IAP's UnityEngine.Purchasing.IStoreListener: the game's side of the store.
+namespace UnityEngine.Purchasing
+{
+    public interface IStoreListener
+    {
+        void OnInitializeFailed(InitializationFailureReason error);
+
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+
+        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Unity IAP's UnityEngine.Purchasing.PurchaseEventArgs: the paid product handed to ProcessPurchase.
+namespace UnityEngine.Purchasing
+{
+    public class PurchaseEventArgs
+    {
+        internal PurchaseEventArgs(Product purchasedProduct)
+        {
+            this.purchasedProduct = purchasedProduct;
+        }
+
+        public Product purchasedProduct { get; private set; }
+    }
+}

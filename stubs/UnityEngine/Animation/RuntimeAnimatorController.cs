@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.RuntimeAnimatorController: an animator controller asset (a name only here).
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.LineRenderer: holds its points and widths; draws nothing.
+namespace UnityEngine
+{
+    public sealed class LineRenderer : Renderer
+    {
+        private Vector3[] points = new Vector3[0];
+
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public bool useWorldSpace = true;
+
+        public int positionCount
+        {
+            get { return points.Length; }
+            set { System.Array.Resize(ref points, value); }
+        }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            points[index] = position;
+        }
+
+        public Vector3 GetPosition(int index)
+        {
+            return points[index];
+        }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            points = (Vector3[])positions.Clone();
+        }
+    }
+}

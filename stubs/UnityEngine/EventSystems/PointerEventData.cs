@@ -1,0 +1,30 @@
+// Stand-in for UnityEngine.EventSystems.PointerEventData: where a pointer is and how it moved.
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left = 0,
+            Right = 1,
+            Middle = 2
+        }
+
+        public PointerEventData(EventSystem eventSystem)
+            : base(eventSystem)
+        {
+        }
+
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public bool dragging { get; set; }
+        public InputButton button { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public GameObject pointerEnter { get; set; }
+    }
+}

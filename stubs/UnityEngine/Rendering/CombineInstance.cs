@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.CombineInstance: one mesh and its matrix for Mesh.CombineMeshes.
+namespace UnityEngine
+{
+    public struct CombineInstance
+    {
+        public Mesh mesh;
+        public Matrix4x4 transform;
+        public int subMeshIndex;
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.Material: a named material holding its colour and main texture.
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+
+        public Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            color = source.color;
+            mainTexture = source.mainTexture;
+        }
+    }
+}

@@ -1,0 +1,84 @@
+// Stand-in for UnityEngine.UI.Slider: a value kept between minValue and maxValue (whole numbers if
+// asked); a change of value invokes onValueChanged.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value, true); }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value, true); }
+        }
+
+        public bool wholeNumbers
+        {
+            get { return m_WholeNumbers; }
+            set { m_WholeNumbers = value; Set(m_Value, true); }
+        }
+
+        public virtual float value
+        {
+            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            set { Set(value, true); }
+        }
+
+        public float normalizedValue
+        {
+            get
+            {
+                if (Mathf.Approximately(m_MinValue, m_MaxValue)) return 0f;
+                return Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
+            }
+            set
+            {
+                this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+            }
+        }
+
+        public SliderEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public virtual void SetValueWithoutNotify(float input)
+        {
+            Set(input, false);
+        }
+
+        protected virtual void Set(float input, bool sendCallback)
+        {
+            float newValue = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+            if (m_WholeNumbers)
+            {
+                newValue = Mathf.Round(newValue);
+            }
+            if (m_Value == newValue) return;
+            m_Value = newValue;
+            if (sendCallback)
+            {
+                m_OnValueChanged.Invoke(newValue);
+            }
+        }
+    }
+}

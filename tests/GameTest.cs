@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Every test starts from a cleared world; PlayerPrefs live in a temporary folder for the whole run.
+public abstract class GameTest : IDisposable
+{
+    static GameTest()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+    }
+
+    protected GameTest()
+    {
+        EngineHost.Reset();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+    }
+
+    // A scene object: built inactive, so that its fields are wired before Awake runs, as a scene holds them.
+    protected static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+}
