@@ -50,11 +50,6 @@ public class AnimalBehaviorTest : MonoBehaviour
         get { return State == AnimalState.ANIMAL_EATING; }
     }
 
-    public Animator Animator
-    {
-        get { return _animator; }
-    }
-
     private void Awake()
     {
         _animator = GetComponent<Animator>();
