@@ -183,7 +183,7 @@ public class CubSystem {
 				CubStatsUpdateCallback (altData, TimerType.TIMER_HEALTH);
 			}
 
-			if (altData.progress < 1f) {
+			if (altData.progress < 1f && now > altData.lastTime) {
 				float progressSpeed = CubConfig.ProgressSpeedPerSecond / 1000;
 				// Hunger is inverted (1 - level) so that for all three stats a higher value means
 				// better care.

@@ -109,5 +109,8 @@ public class QuestItem : MonoBehaviour {
     if (Velnotia.SimpleQuestSystem.Instance != null) {
       Velnotia.SimpleQuestSystem.Instance.RegisterItem(name);
     }
+    if (QuestController.Instance != null && QuestController.Instance.CurrentQuest != null) {
+      QuestController.Instance.CheckInItem(name);
+    }
   }
 }

@@ -531,8 +531,7 @@ public class RpgData
     {
         get
         {
-            // Unset defaults to 1, so this reads true until it is set to false.
-            return RpgDataUtils.GetInt("velnotia_had_bought", 1) == 1;
+            return RpgDataUtils.GetInt("velnotia_had_bought", 0) == 1;
         }
         set
         {

@@ -8,7 +8,7 @@ public class StartAdsController : MonoBehaviour
     {
         // The delay gives the ad SDK time to load before checking availability.
         yield return new WaitForSeconds(2);
-        if (!RpgData.IsBuyForRealMoney) yield break;
+        if (RpgData.IsBuyForRealMoney) yield break;
         // The first launch only clears the flag, so interstitials start from the second launch.
         if (!RpgData.IsFirstTimeLoadedGame)
         {

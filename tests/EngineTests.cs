@@ -23,6 +23,28 @@ public class EngineTests : GameTest
     }
 
     [Fact]
+    public void ATriggerZoneAnswersThePlayerEnteringAndLeaving()
+    {
+        var outing = new Outing();
+        var hud = Inactive("home actions").AddComponent<Velnotia.HomeActionsUIController>();
+        hud.ActionsPanel = new GameObject("panel");
+        hud.ActionsPanel.SetActive(false);
+        hud.gameObject.SetActive(true);
+        var zone = new GameObject("lay down zone");
+        zone.transform.position = new Vector3(20f, 0f, 0f);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<LayDownTrigger>();
+
+        outing.Player.transform.position = zone.transform.position;
+        EngineHost.Frame();
+        Assert.True(hud.ActionsPanel.activeSelf);
+
+        outing.Player.transform.position = Vector3.zero;
+        EngineHost.Frame();
+        Assert.False(hud.ActionsPanel.activeSelf);
+    }
+
+    [Fact]
     public void AnObjectTheGameStoresSurvivesSaveAndARestart()
     {
         var quest = new SimQuestController.QuestDto { Id = 3, State = 1 };

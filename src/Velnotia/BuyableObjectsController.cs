@@ -51,7 +51,6 @@ namespace Velnotia
         public void ShowInfoCurrentObject()
         {
             InfoAboutBuyaleController.Instance.SetBuyableObjectDescription(CurrentElement);
-            InfoAboutBuyaleController.Instance.SetPreviewButton(true);
         }
 
         public void PreviewCurrentObject()

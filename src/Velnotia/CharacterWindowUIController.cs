@@ -18,38 +18,17 @@ namespace Velnotia
 		public GameObject BuyButtonSkin;
 		public GameObject PriceSkin;
 
-		public SkinChangerButtonViewController skinButtons;
-
 		private void Awake()
 		{
 			Instance = this;
 		}
 
 		/// <summary>
-		/// Marks the current skin's button and hides the price.
-		/// </summary>
-		public override void OnOpened()
-		{
-			if (skinButtons != null)
-			{
-				skinButtons.SetCurrentSelectedSkin();
-			}
-		}
-
-		/// <summary>
-		/// Hides the menu model and puts the current skin back on the menu and game models, so a
-		/// previewed skin that was not bought does not stay on.
+		/// Hides the menu model and gives the screen back to the game.
 		/// </summary>
 		public override void Close()
 		{
-			if (GeneralActions.Instance != null && GeneralActions.Instance.Camera2Animals != null)
-			{
-				GeneralActions.Instance.Camera2Animals.gameObject.SetActive(false);
-			}
-			if (SkinManager.Instance != null)
-			{
-				SkinManager.Instance.SetCurrentSkin(true);
-			}
+			GeneralActions.Instance.Camera2Animals.gameObject.SetActive(false);
 			if (GameController.Instance != null)
 			{
 				GameController.Instance.IsOpenedCharacterScreen = false;
@@ -59,22 +38,13 @@ namespace Velnotia
 
 		public void SetStateSkinPrice(bool state)
 		{
-			if (PriceSkin != null)
-			{
-				PriceSkin.SetActive(state);
-			}
-			if (BuyButtonSkin != null)
-			{
-				BuyButtonSkin.SetActive(state);
-			}
+			PriceSkin.SetActive(state);
+			BuyButtonSkin.SetActive(state);
 		}
 
 		public void SetPriceForSkin(int price)
 		{
-			if (priceForSkin != null)
-			{
-				priceForSkin.text = price + string.Empty;
-			}
+			priceForSkin.text = price + string.Empty;
 		}
 
 		/// <summary>
@@ -84,19 +54,7 @@ namespace Velnotia
 		public void ChangeSkin(int index)
 		{
 			GlobalAudioManager.PlaySound("click");
-			if (skinButtons != null)
-			{
-				skinButtons.SetPressed(index);
-			}
-			if (SkinManager.Instance != null)
-			{
-				SkinManager.Instance.ChangeSkin(index, true);
-			}
-		}
-
-		public void BuyCurrentSkin()
-		{
-			SkinManager.Instance.BuySkin(true);
+			SkinManager.Instance.ChangeSkin(index, true);
 		}
 	}
 }

@@ -6,7 +6,8 @@ namespace Velnotia
     /// <summary>
     /// Spawns the raised cubs at home (one object per CubSystem cub, sized by its growth, named,
     /// carrying its id), spawns new ones as they are added, selects the current cub and lets it go
-    /// on release.
+    /// on release. In the hunting scene it spawns them as the player's pets, when the player chose
+    /// to hunt with the family.
     /// </summary>
     public class CubesCreator : MonoBehaviour
     {
@@ -14,6 +15,11 @@ namespace Velnotia
 
         public GameObject CubPrefab;
         public Transform[] SpawnPoints;
+
+        /// <summary>
+        /// Set in the hunting scene: CubPrefab is a pet (PetAi) that follows the player.
+        /// </summary>
+        public bool IsHuntingScene;
 
         private readonly Dictionary<int, GameObject> _cubs = new Dictionary<int, GameObject>();
 
@@ -40,12 +46,24 @@ namespace Velnotia
         /// </summary>
         private void Start()
         {
+            if (IsHuntingScene && !RpgData.IsHuntingWithFamily)
+            {
+                return;
+            }
+
             CubSystem.RecalculateStats();
 
             int[] ids = CubSystem.GetCubIds();
             foreach (int id in ids)
             {
                 Spawn(CubSystem.GetCubeById(id));
+            }
+
+            if (IsHuntingScene)
+            {
+                // The player gathered its pets at its own Start, before these were here.
+                RpgPlayerController.Instance.FindPets();
+                return;
             }
 
             if (_cubs.ContainsKey(CubSystem.CurrentCubId))
@@ -124,7 +142,7 @@ namespace Velnotia
             cub.GetComponent<CubIdHolder>().Id = data.id.ToString();
             SetScale(cub, data);
 
-            TextMesh label = cub.GetComponent<CubController>().nameLable.GetComponentInChildren<TextMesh>();
+            TextMesh label = cub.GetComponentInChildren<TextMesh>();
             if (label != null)
             {
                 label.text = data.cubName;

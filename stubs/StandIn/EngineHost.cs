@@ -1,6 +1,6 @@
 // The stand-in's host API (no Unity name): what example/ and tests/ call to play the engine's part — run
 // frames, set input, choose the platform, clear the world — and what the engine recorded (log messages,
-// opened URLs). Nothing in src/ calls it.
+// opened URLs, GUI labels). Nothing in src/ calls it.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,10 +35,13 @@ namespace StandIn
         // Every URL passed to Application.OpenURL.
         public static readonly List<string> OpenedUrls = new List<string>();
 
+        // The labels the scripts' OnGUI drew in the last frame (GUI.Label): text and text colour.
+        public static readonly List<(string Text, Color Color)> GuiLabels = new List<(string Text, Color Color)>();
+
         // Set by Application.Quit.
         public static bool QuitRequested;
 
-        // Runs one frame: FixedUpdate and trigger messages, Update, coroutines, LateUpdate, end of frame,
+        // Runs one frame: FixedUpdate and trigger messages, Update, coroutines, LateUpdate, OnGUI, end of frame,
         // pending destroys and scene loads.
         public static void Frame(float dt = 1f / 60f)
         {
@@ -68,6 +71,7 @@ namespace StandIn
             AssetBundle.UnloadAll();
             Logs.Clear();
             OpenedUrls.Clear();
+            GuiLabels.Clear();
             QuitRequested = false;
             Platform = RuntimePlatform.LinuxPlayer;
         }

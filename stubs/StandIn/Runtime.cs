@@ -335,6 +335,8 @@ namespace StandIn
                 Scheduler.ResumeInvokes();
                 Scheduler.ResumeFrame();
                 Broadcast("LateUpdate");
+                EngineHost.GuiLabels.Clear();
+                Broadcast("OnGUI");
                 Scheduler.ResumeEndOfFrame();
                 EndOfFramePassed = true;
                 foreach (AsyncOperation op in operations.ToList())

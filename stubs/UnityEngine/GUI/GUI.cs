@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GUI: immediate-mode GUI calls; they draw nothing.
+// Stand-in for UnityEngine.GUI: immediate-mode GUI calls; they draw nothing (labels are recorded for the host).
 namespace UnityEngine
 {
     public class GUI
@@ -8,10 +8,12 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text)
         {
+            StandIn.EngineHost.GuiLabels.Add((text, color));
         }
 
         public static void Label(Rect position, string text, GUIStyle style)
         {
+            StandIn.EngineHost.GuiLabels.Add((text, style.normal.textColor));
         }
 
         public static bool Button(Rect position, string text)
