@@ -22,6 +22,20 @@ public class GameController : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        RpgData.OnCameraModeChanged += ApplyCameraMode;
+    }
+
+    private void OnDestroy()
+    {
+        RpgData.OnCameraModeChanged -= ApplyCameraMode;
+    }
+
+    /// <summary>
+    /// A fixed camera follows behind the player; a free one is left where the player turns it.
+    /// </summary>
+    private void ApplyCameraMode()
+    {
+        SmoothFollowCamera.enabled = RpgData.IsCameraFixed;
     }
 
     public void PauseGame()

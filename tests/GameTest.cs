@@ -16,9 +16,12 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
     }
 
+    // Saved prefs start empty for each test; the game's static caches keep what they read (compare before and after).
     protected GameTest()
     {
         EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
     }
 
     public void Dispose()

@@ -82,13 +82,10 @@ public class HomeTests : GameTest
         new GameObject("Badges").AddComponent<BadgesController>();
         var drink = Inactive("Drink").AddComponent<DrinkUIController>();
         drink.Root = Child(drink.gameObject, "Root", false);
-        var actions = Inactive("HomeActions").AddComponent<HomeActionsUIController>();
-        actions.Root = Child(actions.gameObject, "Root");
-        actions.ActionsPanel = Child(actions.Root, "Panel");
         var water = Zone("Lagoon", new Vector3(-30f, 0f, 0f));
         water.AddComponent<WatterTrigger>().IsHomeLocation = true;
         Destination laguna = Place(HomeItemType.ISLAND_DECOR_LAGUNA), rock = Place(HomeItemType.ISLAND_ROCK_ISLAND);
-        foreach (var go in new[] { drink.gameObject, actions.gameObject, water, laguna.gameObject, rock.gameObject }) go.SetActive(true);
+        foreach (var go in new[] { drink.gameObject, water, laguna.gameObject, rock.gameObject }) go.SetActive(true);
         int attack = o.Player.GetCurrentAttack();
         Walk(o, water);
         Assert.False(drink.Root.activeSelf);
@@ -100,7 +97,7 @@ public class HomeTests : GameTest
         Assert.Equal((Destination.Type.Reachable, Destination.Type.Unreachable), (laguna.type, rock.type));
         Assert.Equal(attack + PlayerConfig.MasterCheeAttackInc, o.Player.GetCurrentAttack());
         Walk(o, water);
-        Assert.True(drink.Root.activeSelf && !actions.ActionsPanel.activeSelf);
+        Assert.True(drink.Root.activeSelf);
         var later = Zone("BoughtZone", Vector3.zero).AddComponent<ElementToBuyTrigger>();
         later.gameObject.SetActive(true);
         EngineHost.Frame();

@@ -13,6 +13,13 @@ namespace Velnotia
         private static GameObject _host;
         private static readonly Dictionary<string, AudioSource> _sources = new Dictionary<string, AudioSource>();
 
+        // RpgData raises these without a null check: the audio manager is their subscriber.
+        static GlobalAudioManager()
+        {
+            RpgData.OnSoundChanged += ApplySoundLevel;
+            RpgData.OnMusicChanged += ApplyMusicLevel;
+        }
+
         public static void PlaySound(string key)
         {
             SoundItem sound = AudioConfig.GetSoundByName(key);
@@ -47,6 +54,24 @@ namespace Velnotia
             {
                 source.Stop();
             }
+        }
+
+        private static void ApplySoundLevel()
+        {
+            if (_host == null)
+            {
+                return;
+            }
+
+            foreach (KeyValuePair<string, AudioSource> pair in _sources)
+            {
+                pair.Value.volume = AudioConfig.GetSoundByName(pair.Key).volume * RpgData.SoundLevel;
+            }
+        }
+
+        // The game plays no music track: the saved level has nothing to apply to yet.
+        private static void ApplyMusicLevel()
+        {
         }
 
         private static AudioSource GetSource(string key)
