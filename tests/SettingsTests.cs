@@ -147,6 +147,28 @@ public class SettingsTests : GameTest
         var logs = EngineHost.Logs.Select(l => l.Message).ToList();
         Assert.Contains("velnotia_playercoins", logs);
         Assert.Contains("[PLayerPrefsMigration]: velnotia_playercoins : 42", logs);
+
+        // On Android the engine's shared-preferences file of the app is read the same way.
+        dir = TempDir();
+        File.WriteAllText(Path.Combine(dir, Application.identifier + ".xml"),
+            "<?xml version='1.0' encoding='utf-8' standalone='yes' ?><map><string name=\"velnotia_player_name\">Rex</string><int name=\"velnotia_meatcount\" value=\"7\" /></map>");
+        made = !Directory.Exists("/data/data");
+        link = "/data/data/" + Application.identifier;
+        Directory.CreateDirectory(link);
+        Directory.CreateSymbolicLink(link + "/shared_prefs", dir);
+        try
+        {
+            EngineHost.Platform = RuntimePlatform.Android;
+            new GameObject("Migration").AddComponent<PlayerPrefsMigration>();
+        }
+        finally
+        {
+            Directory.Delete(link, true);
+            if (made) Directory.Delete("/data", true);
+        }
+        logs = EngineHost.Logs.Select(l => l.Message).ToList();
+        Assert.Contains("[PLayerPrefsMigration]: velnotia_player_name : Rex", logs);
+        Assert.Contains("[PLayerPrefsMigration]: velnotia_meatcount : 7", logs);
         NoErrors();
     }
 
