@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
+        UnityEngine.Random.InitState(1);
     }
 
     public void Dispose()
