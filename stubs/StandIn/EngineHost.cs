@@ -59,14 +59,13 @@ namespace StandIn
         }
 
         // Destroys all objects, clears the in-memory PlayerPrefs (the next use reads the saved file again),
-        // resets Time, input, the quality level, the logs and opened URLs, and makes "LoadScene" the active scene.
+        // resets Time, input, the logs and opened URLs, and makes "LoadScene" the active scene.
         public static void Reset()
         {
             Runtime.Reset();
             PlayerPrefs.Unload();
             Time.Reset();
             Input.Reset();
-            QualitySettings.Reset();
             SceneManager.Reset();
             AssetBundle.UnloadAll();
             Logs.Clear();

@@ -63,11 +63,6 @@ namespace UnityEngine
             Encapsulate(bounds.max);
         }
 
-        public void Expand(float amount)
-        {
-            m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        }
-
         public bool Contains(Vector3 point)
         {
             Vector3 lo = min;
@@ -101,57 +96,6 @@ namespace UnityEngine
         public float SqrDistance(Vector3 point)
         {
             return (ClosestPoint(point) - point).sqrMagnitude;
-        }
-
-        // Slab test; distance is where the ray enters the box (0 when it starts inside).
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 o = ray.origin;
-            Vector3 d = ray.direction;
-            float tMin = float.NegativeInfinity;
-            float tMax = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1E-12f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[i] - o[i]) / d[i];
-                float t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2)
-                {
-                    float t = t1;
-                    t1 = t2;
-                    t2 = t;
-                }
-                tMin = Math.Max(tMin, t1);
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    distance = 0f;
-                    return false;
-                }
-            }
-            if (tMax < 0f)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = Math.Max(tMin, 0f);
-            return true;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
         }
 
         public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }

@@ -103,11 +103,6 @@ namespace UnityEngine
             return FromBasis(r, u, f);
         }
 
-        public void SetLookRotation(Vector3 view)
-        {
-            this = LookRotation(view);
-        }
-
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 a = fromDirection.normalized;
@@ -139,11 +134,6 @@ namespace UnityEngine
                 a.y + (b.y - a.y) * t,
                 a.z + (b.z - a.z) * t,
                 a.w + (b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Random: a seedable pseudo-random source (InitState sets the seed).
-using System;
-
 namespace UnityEngine
 {
     public static class Random
@@ -29,32 +27,6 @@ namespace UnityEngine
         {
             if (max <= min) return min;
             return generator.Next(min, max);
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, Mathf.PI * 2f);
-                float radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = Range(0f, Mathf.PI * 2f);
-                float r = Mathf.Sqrt(1f - z * z);
-                return new Vector3(r * Mathf.Cos(angle), r * Mathf.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
         }
 
         public static Quaternion rotation

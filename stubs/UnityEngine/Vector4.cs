@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Vector4: a 4-component vector (matrix columns and rows).
+// Stand-in for UnityEngine.Vector4: a 4-component vector (matrix columns).
 using System;
 using System.Globalization;
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Animator: keeps its parameters (int, float, bool, trigger), speed,
-// playbackTime and the state last asked for with Play; it plays no clips.
+// Stand-in for UnityEngine.Animator: keeps its parameters (int, float, bool, trigger), speed and
+// playbackTime; it plays no clips.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,12 +10,9 @@ namespace UnityEngine
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, bool> triggers = new Dictionary<string, bool>();
-        private string currentState = "";
 
         public float speed = 1f;
         public float playbackTime;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         public void SetInteger(string name, int value) { ints[name] = value; }
         public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
@@ -34,46 +31,5 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { triggers[name] = true; }
-        public void ResetTrigger(string name) { triggers[name] = false; }
-
-        public void Play(string stateName)
-        {
-            Play(stateName, -1, 0f);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
-        }
-
-        public void Play(string stateName, int layer, float normalizedTime)
-        {
-            currentState = stateName;
-            playbackTime = 0f;
-        }
-
-        public void CrossFade(string stateName, float normalizedTransitionDuration)
-        {
-            Play(stateName);
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo(currentState);
-        }
-
-        public void Rebind()
-        {
-            ints.Clear();
-            floats.Clear();
-            bools.Clear();
-            triggers.Clear();
-            currentState = "";
-        }
-
-        public static int StringToHash(string name)
-        {
-            return name == null ? 0 : name.GetHashCode();
-        }
     }
 }

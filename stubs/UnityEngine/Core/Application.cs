@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application: platform (set by StandIn.EngineHost.Platform), identifier,
-// data paths (persistentDataPath from the UNITY_PERSISTENT_DATA_PATH environment variable, else a folder
+// persistentDataPath (from the UNITY_PERSISTENT_DATA_PATH environment variable, else a folder
 // under the user's local application data), OpenURL (recorded in EngineHost.OpenedUrls), Quit.
 using System;
 using System.IO;
@@ -16,22 +16,7 @@ namespace UnityEngine
             get { return EngineHost.Platform; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isFocused
         {
             get { return true; }
         }
@@ -41,35 +26,9 @@ namespace UnityEngine
             get { return "com.company.game"; }
         }
 
-        public static string productName
-        {
-            get { return "Game"; }
-        }
-
-        public static string companyName
-        {
-            get { return "Company"; }
-        }
-
         public static string version
         {
             get { return "1.0"; }
-        }
-
-        public static string unityVersion
-        {
-            get { return "5.6.0f3"; }
-        }
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
         public static string persistentDataPath
@@ -84,21 +43,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
-        }
-
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets"); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Path.GetTempPath().TrimEnd(Path.DirectorySeparatorChar); }
         }
 
         public static event Action<string, string, LogType> logMessageReceived;
@@ -134,29 +78,5 @@ namespace UnityEngine
         LinuxPlayer = 13,
         LinuxEditor = 16,
         WebGLPlayer = 17
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
-    public enum SystemLanguage
-    {
-        Arabic = 1,
-        Chinese = 6,
-        English = 10,
-        French = 14,
-        German = 15,
-        Italian = 21,
-        Japanese = 22,
-        Korean = 23,
-        Portuguese = 28,
-        Russian = 30,
-        Spanish = 34,
-        Turkish = 37,
-        Unknown = 42
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine
             this.scenePaths = scenePaths;
         }
 
-        public bool isStreamedSceneAssetBundle
-        {
-            get { return scenePaths.Length > 0; }
-        }
-
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path))
@@ -39,19 +34,9 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundle[] GetAllLoadedAssetBundles()
-        {
-            return loadedBundles.ToArray();
-        }
-
         public string[] GetAllScenePaths()
         {
             return (string[])scenePaths.Clone();
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return new string[0];
         }
 
         public void Unload(bool unloadAllLoadedObjects)

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's colliders (Collider, BoxCollider, SphereCollider, CapsuleCollider,
 // CharacterController, Rigidbody): shapes with world bounds from their transform (position, rotation,
-// lossyScale); no simulation. CharacterController.Move moves the transform.
-using System;
-
+// lossyScale); no simulation.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -16,8 +14,6 @@ namespace UnityEngine
         }
 
         public bool isTrigger { get; set; }
-
-        public float contactOffset { get; set; } = 0.01f;
 
         public Material sharedMaterial { get; set; }
 
@@ -50,11 +46,6 @@ namespace UnityEngine
         }
 
         public Vector3 ClosestPoint(Vector3 position)
-        {
-            return bounds.ClosestPoint(position);
-        }
-
-        public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             return bounds.ClosestPoint(position);
         }
@@ -114,84 +105,24 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-    }
-
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float slopeLimit { get; set; } = 45f;
-        public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
-        public float minMoveDistance { get; set; } = 0.001f;
         public bool detectCollisions { get; set; } = true;
-        public bool enableOverlapRecovery { get; set; } = true;
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
-        private bool hasGround;
-        private float groundHeight;
 
         internal override Bounds LocalBox()
         {
             return new Bounds(center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
         }
-
-        // Moves the transform by motion. There is no terrain here: the ground is flat at the height where
-        // the controller last stood, so a move never sinks below it and lands on it.
-        public CollisionFlags Move(Vector3 motion)
-        {
-            Vector3 from = transform.position;
-            if (!hasGround || isGrounded)
-            {
-                groundHeight = from.y;
-                hasGround = true;
-            }
-            Vector3 to = from + motion;
-            isGrounded = to.y <= groundHeight;
-            if (isGrounded)
-            {
-                to.y = groundHeight;
-            }
-            transform.position = to;
-            velocity = Time.deltaTime > 0f ? (to - from) / Time.deltaTime : Vector3.zero;
-            collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
-            return collisionFlags;
-        }
-
-        // Moves at speed (units per second) along the ground; gravity has nothing to pull towards here.
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
-            return isGrounded;
-        }
-    }
-
-    [Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4
     }
 
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
 
         public Vector3 position
         {
@@ -204,48 +135,5 @@ namespace UnityEngine
             get { return transform.rotation; }
             set { transform.rotation = value; }
         }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rot)
-        {
-            transform.rotation = rot;
-        }
-
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
-        }
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force = 0,
-        Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5
     }
 }

@@ -345,16 +345,6 @@ namespace UnityEngine
             return Runtime.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Runtime.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))

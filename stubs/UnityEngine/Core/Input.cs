@@ -17,40 +17,11 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; internal set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool mousePresent { get { return true; } }
-
-        public static bool anyKey
-        {
-            get { return keys.Count > 0 || Array.IndexOf(mouse, true) >= 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (string k in keys)
-                {
-                    if (!previousKeys.Contains(k))
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
 
         public static float GetAxis(string axisName)
         {
             float v;
             return axes.TryGetValue(axisName, out v) ? v : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            float v = GetAxis(axisName);
-            return v > 0f ? 1f : v < 0f ? -1f : 0f;
         }
 
         public static bool GetKey(string name) { return keys.Contains(Norm(name)); }
@@ -59,9 +30,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return GetKey(KeyName(key)); }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(KeyName(key)); }
         public static bool GetKeyUp(KeyCode key) { return GetKeyUp(KeyName(key)); }
-        public static bool GetButton(string buttonName) { return GetKey(buttonName); }
-        public static bool GetButtonDown(string buttonName) { return GetKeyDown(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return GetKeyUp(buttonName); }
 
         public static bool GetMouseButton(int button) { return mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return mouse[button] && !previousMouse[button]; }
@@ -75,18 +43,6 @@ namespace UnityEngine
         public static Touch[] touches
         {
             get { return (Touch[])touchList.Clone(); }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return touchList[index];
-        }
-
-        public static void ResetInputAxes()
-        {
-            axes.Clear();
-            keys.Clear();
-            Array.Clear(mouse, 0, mouse.Length);
         }
 
         // ---- host side ----
@@ -177,31 +133,8 @@ namespace UnityEngine
     // Stand-in for UnityEngine.Touch: one finger on the screen.
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public TouchType type { get; set; }
-    }
-
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
-    public enum TouchType
-    {
-        Direct = 0,
-        Indirect = 1,
-        Stylus = 2
     }
 
     // Stand-in for UnityEngine.KeyCode (Unity's values).

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObjectInternal.activeInHierarchy)

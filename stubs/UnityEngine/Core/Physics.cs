@@ -60,21 +60,11 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return ignoredLayers.Contains((layer1, layer2));
-        }
-
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2)
-        {
-            return ignoredPairs.Contains((collider1, collider2));
-        }
-
         // ---- queries ----
 
-        private static IEnumerable<Collider> Active(int layerMask, QueryTriggerInteraction triggers)
+        private static IEnumerable<Collider> Active(int layerMask)
         {
-            bool hitTriggers = triggers == QueryTriggerInteraction.Collide || (triggers == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            bool hitTriggers = queriesHitTriggers;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 if (c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0 && (hitTriggers || !c.isTrigger))
@@ -96,22 +86,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return OverlapSphere(position, radius, AllLayers, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
-        {
-            return OverlapSphere(position, radius, layerMask, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        {
-            return Active(layerMask, queryTriggerInteraction).Where(c => Overlaps(c, position, radius)).ToArray();
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            return OverlapSphere(position, radius, layerMask).Length > 0;
+            return Active(AllLayers).Where(c => Overlaps(c, position, radius)).ToArray();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
@@ -177,21 +152,16 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        {
-            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask, queryTriggerInteraction);
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
 
         // Every hit along the ray, nearest first.
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in Active(layerMask, queryTriggerInteraction))
+            foreach (Collider c in Active(layerMask))
             {
                 RaycastHit hit;
                 if (RaycastCollider(c, ray, maxDistance, out hit))
@@ -398,13 +368,6 @@ namespace UnityEngine
         }
     }
 
-    public enum QueryTriggerInteraction
-    {
-        UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
-    }
-
     public struct Ray
     {
         private Vector3 m_Origin;
@@ -426,11 +389,6 @@ namespace UnityEngine
         {
             get { return m_Direction; }
             set { m_Direction = value.normalized; }
-        }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
         }
 
         public override string ToString()
@@ -463,11 +421,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return hitCollider == null ? null : hitCollider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return hitCollider == null ? null : hitCollider.attachedRigidbody; }
         }
     }
 
@@ -513,25 +466,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return System.Array.IndexOf(layerNames, layerName);
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? layerNames[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
         }
     }
 }

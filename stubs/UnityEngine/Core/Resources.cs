@@ -106,21 +106,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (string key in loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToList())
-            {
-                loaded.Remove(key);
-            }
-        }
-
         private static Object AsType(Object asset, Type type)
         {
             if (type.IsInstanceOfType(asset))

@@ -46,16 +46,6 @@ namespace UnityEngine.SceneManagement
             get { return sceneName != null && SceneManager.loaded.Contains(sceneName); }
         }
 
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
-        }
-
-        public bool IsValid()
-        {
-            return sceneName != null;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             string n = sceneName;
@@ -97,16 +87,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount
-        {
-            get { return loaded.Count; }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return knownScenes.Count; }
-        }
-
         private static Scene Make(string name)
         {
             if (!knownScenes.Contains(name))
@@ -138,34 +118,9 @@ namespace UnityEngine.SceneManagement
             return Make(activeSceneName);
         }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!loaded.Contains(scene.name))
-            {
-                return false;
-            }
-            Scene old = GetActiveScene();
-            activeSceneName = scene.name;
-            if (activeSceneChanged != null)
-            {
-                activeSceneChanged(old, scene);
-            }
-            return true;
-        }
-
         public static Scene GetSceneByName(string name)
         {
             return loaded.Contains(name) ? Make(name) : new Scene(null, -1);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return Make(loaded[index]);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            return buildIndex >= 0 && buildIndex < knownScenes.Count ? Make(knownScenes[buildIndex]) : new Scene(null, -1);
         }
 
         public static void LoadScene(string sceneName)
@@ -256,7 +211,6 @@ namespace UnityEngine.SceneManagement
                 }
                 loaded.Clear();
                 activeSceneName = name;
-                Time.levelLoadTime = Time.time;
             }
             if (!loaded.Contains(name))
             {

@@ -110,11 +110,6 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
         // ---- hierarchy ----
 
         public Transform parent
@@ -126,18 +121,6 @@ namespace UnityEngine
         public Transform root
         {
             get { return parentInternal == null ? this : parentInternal.root; }
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public bool hasChanged { get; set; }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform parent)
@@ -172,40 +155,6 @@ namespace UnityEngine
                 localScale = new Vector3(Div(worldScale.x, parentScale.x), Div(worldScale.y, parentScale.y), Div(worldScale.z, parentScale.z));
             }
             StandIn.Runtime.HierarchyChanged(gameObjectInternal, wasActive);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentInternal == null)
-            {
-                return;
-            }
-            List<Transform> list = parentInternal.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentInternal == null ? 0 : parentInternal.children.IndexOf(this);
         }
 
         public Transform Find(string n)
@@ -315,13 +264,6 @@ namespace UnityEngine
             }
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
@@ -371,16 +313,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
         private static float Div(float a, float b)
         {
             return b == 0f ? 0f : a / b;
@@ -399,10 +331,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
 
         public Vector2 anchoredPosition
         {
@@ -410,27 +338,9 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get { return localPosition; }
-            set { localPosition = value; }
-        }
-
         public Rect rect
         {
             get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal)
-            {
-                sizeDelta = new Vector2(size, sizeDelta.y);
-            }
-            else
-            {
-                sizeDelta = new Vector2(sizeDelta.x, size);
-            }
         }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)
@@ -443,21 +353,6 @@ namespace UnityEngine
             fourCornersArray[1] = new Vector3(x0, y1, 0f);
             fourCornersArray[2] = new Vector3(x1, y1, 0f);
             fourCornersArray[3] = new Vector3(x1, y0, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-            }
-        }
-
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's yield instructions: YieldInstruction, WaitForSeconds (scaled time),
-// WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil, WaitWhile, Coroutine and
-// AsyncOperation (progress, isDone, allowSceneActivation), as the coroutine scheduler reads them.
+// WaitForEndOfFrame, WaitForFixedUpdate, Coroutine and AsyncOperation (progress, isDone,
+// allowSceneActivation), as the coroutine scheduler reads them.
 using System;
 
 namespace UnityEngine
@@ -19,79 +19,12 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-            until = Time.realtimeSinceStartup + time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < until; }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
 
     public sealed class WaitForFixedUpdate : YieldInstruction
     {
-    }
-
-    public abstract class CustomYieldInstruction : System.Collections.IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -6,7 +6,6 @@ namespace UnityEngine
         private bool playing;
 
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
 
         public void Play()
         {

@@ -9,7 +9,5 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        public GameObject selectedObject { get; set; }
     }
 }

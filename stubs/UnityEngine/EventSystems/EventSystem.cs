@@ -1,20 +1,16 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem: holds the selected object; the pointer is never
-// over UI here.
+// Stand-in for UnityEngine.EventSystems.EventSystem: the current one; selecting keeps nothing and the
+// pointer is never over UI here.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
     {
         private static EventSystem currentInternal;
 
-        private GameObject selected;
-
         public static EventSystem current
         {
             get { return currentInternal; }
             set { currentInternal = value; }
         }
-
-        public GameObject currentSelectedGameObject { get { return selected; } }
 
         private void OnEnable()
         {
@@ -34,7 +30,6 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            this.selected = selected;
         }
 
         public bool IsPointerOverGameObject()

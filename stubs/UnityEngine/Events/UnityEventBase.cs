@@ -23,16 +23,6 @@ namespace UnityEngine.Events
             listeners.RemoveAll(d => d.Equals(call));
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
         protected Delegate[] Snapshot()
         {
             return listeners.ToArray();

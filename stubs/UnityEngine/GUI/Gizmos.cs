@@ -14,14 +14,6 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }

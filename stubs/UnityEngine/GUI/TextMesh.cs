@@ -6,7 +6,6 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
         public TextAnchor anchor;
     }
 }

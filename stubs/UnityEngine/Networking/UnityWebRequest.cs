@@ -3,7 +3,6 @@
 // HttpClient handler honours the standard proxy environment variables (HTTP_PROXY, HTTPS_PROXY,
 // NO_PROXY).
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -22,13 +21,9 @@ namespace UnityEngine.Networking
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
 
         private static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
-        private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
-        private readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly object gate = new object();
         private CancellationTokenSource cancel;
         private UnityWebRequestAsyncOperation operation;
@@ -77,11 +72,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
         }
 
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
-        }
-
         public bool isDone { get { return done; } }
 
         public Result result
@@ -90,8 +80,6 @@ namespace UnityEngine.Networking
         }
 
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
-
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
 
         // The old name of isNetworkError.
         public bool isError { get { return isNetworkError; } }
@@ -106,11 +94,6 @@ namespace UnityEngine.Networking
             get { lock (gate) { return code; } }
         }
 
-        public ulong downloadedBytes
-        {
-            get { lock (gate) { return (ulong)received; } }
-        }
-
         public float downloadProgress
         {
             get
@@ -122,28 +105,6 @@ namespace UnityEngine.Networking
                     if (expected <= 0) return 0f;
                     return Math.Min(1f, (float)received / expected);
                 }
-            }
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            requestHeaders[name] = value;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            lock (gate)
-            {
-                string value;
-                return responseHeaders.TryGetValue(name, out value) ? value : null;
-            }
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            lock (gate)
-            {
-                return new Dictionary<string, string>(responseHeaders);
             }
         }
 
@@ -199,24 +160,12 @@ namespace UnityEngine.Networking
             {
                 using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), url))
                 {
-                    foreach (KeyValuePair<string, string> header in requestHeaders)
-                    {
-                        request.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                    }
                     using (HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, token))
                     {
                         lock (gate)
                         {
                             code = (long)response.StatusCode;
                             expected = response.Content.Headers.ContentLength ?? -1;
-                            foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers)
-                            {
-                                responseHeaders[header.Key] = string.Join(", ", header.Value);
-                            }
-                            foreach (KeyValuePair<string, IEnumerable<string>> header in response.Content.Headers)
-                            {
-                                responseHeaders[header.Key] = string.Join(", ", header.Value);
-                            }
                         }
                         if (downloadHandler != null)
                         {

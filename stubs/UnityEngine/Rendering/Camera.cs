@@ -9,12 +9,9 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         public float[] layerCullDistances = new float[32];
 

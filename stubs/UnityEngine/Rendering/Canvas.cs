@@ -4,9 +4,6 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
         public int sortingOrder;
-        public float scaleFactor = 1f;
     }
 }

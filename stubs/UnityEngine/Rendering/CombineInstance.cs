@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public Mesh mesh;
         public Matrix4x4 transform;
-        public int subMeshIndex;
     }
 }

@@ -43,14 +43,6 @@ namespace UnityEngine
             trianglesInternal = new int[0];
         }
 
-        public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
-        {
-        }
-
         public void CombineMeshes(CombineInstance[] combine)
         {
             List<Vector3> combinedVertices = new List<Vector3>();

@@ -8,15 +8,6 @@ namespace UnityEngine
 
         public bool enabled = true;
         public int sortingOrder;
-        public bool receiveShadows = true;
-
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
-        public Material[] sharedMaterials
-        {
-            get { return sharedMaterialsInternal; }
-            set { sharedMaterialsInternal = value ?? new Material[0]; }
-        }
 
         public Material[] materials
         {

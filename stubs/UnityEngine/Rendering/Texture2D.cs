@@ -1,14 +1,10 @@
 // Stand-in for UnityEngine.Texture2D: a texture holding its pixels in memory. ReadPixels copies from
-// RenderTexture.active (blank, as nothing is drawn); LoadImage keeps the image bytes and takes a PNG's
-// size from its header.
-using System;
-
+// RenderTexture.active (blank, as nothing is drawn); LoadImage takes a PNG's size from its header.
 namespace UnityEngine
 {
     public sealed class Texture2D : Texture
     {
         private Color[] pixels;
-        private byte[] imageBytes;
 
         public TextureFormat format;
         public bool mipChain;
@@ -27,29 +23,10 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        // The bytes last given to LoadImage (null when none).
-        public byte[] imageData { get { return imageBytes; } }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (x < 0 || y < 0 || x >= widthInternal || y >= heightInternal) return Color.clear;
-            return pixels[y * widthInternal + x];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= widthInternal || y >= heightInternal) return;
             pixels[y * widthInternal + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
         }
 
         public void ReadPixels(Rect source, int destX, int destY)
@@ -95,7 +72,6 @@ namespace UnityEngine
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length == 0) return false;
-            imageBytes = (byte[])data.Clone();
             // A PNG names its size in the IHDR chunk: bytes 16..23, big-endian.
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
             {

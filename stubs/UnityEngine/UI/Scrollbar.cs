@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Scrollbar: a value in 0..1 (in steps if asked) and a handle size; a
-// change of value invokes onValueChanged.
+// Stand-in for UnityEngine.UI.Scrollbar: a value in 0..1 and a handle size; a change of value invokes
+// onValueChanged.
 using System;
 using UnityEngine.Events;
 
@@ -14,19 +14,13 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_Value;
         [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private int m_NumberOfSteps;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public float value
         {
             get
             {
-                float v = m_Value;
-                if (m_NumberOfSteps > 1)
-                {
-                    v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1);
-                }
-                return v;
+                return m_Value;
             }
             set
             {
@@ -38,12 +32,6 @@ namespace UnityEngine.UI
         {
             get { return m_Size; }
             set { m_Size = Mathf.Clamp01(value); }
-        }
-
-        public int numberOfSteps
-        {
-            get { return m_NumberOfSteps; }
-            set { m_NumberOfSteps = value; }
         }
 
         public ScrollEvent onValueChanged

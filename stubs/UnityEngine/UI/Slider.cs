@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.Slider: a value kept between minValue and maxValue (whole numbers if
-// asked); a change of value invokes onValueChanged.
+// Stand-in for UnityEngine.UI.Slider: a value kept between minValue and maxValue; a change of value
+// invokes onValueChanged.
 using System;
 using UnityEngine.Events;
 
@@ -14,7 +14,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
@@ -30,29 +29,10 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value, true); }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set { m_WholeNumbers = value; Set(m_Value, true); }
-        }
-
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value, true); }
-        }
-
-        public float normalizedValue
-        {
-            get
-            {
-                if (Mathf.Approximately(m_MinValue, m_MaxValue)) return 0f;
-                return Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            }
-            set
-            {
-                this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-            }
         }
 
         public SliderEvent onValueChanged
@@ -69,10 +49,6 @@ namespace UnityEngine.UI
         protected virtual void Set(float input, bool sendCallback)
         {
             float newValue = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers)
-            {
-                newValue = Mathf.Round(newValue);
-            }
             if (m_Value == newValue) return;
             m_Value = newValue;
             if (sendCallback)

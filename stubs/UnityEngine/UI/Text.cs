@@ -6,8 +6,6 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = "";
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] private bool m_RichText = true;
-        [SerializeField] private bool m_BestFit;
 
         public virtual string text
         {
@@ -25,18 +23,6 @@ namespace UnityEngine.UI
         {
             get { return m_Alignment; }
             set { m_Alignment = value; }
-        }
-
-        public bool supportRichText
-        {
-            get { return m_RichText; }
-            set { m_RichText = value; }
-        }
-
-        public bool resizeTextForBestFit
-        {
-            get { return m_BestFit; }
-            set { m_BestFit = value; }
         }
     }
 }
