@@ -1,4 +1,3 @@
-using CnControls;
 using UnityEngine;
 using Velnotia;
 using Velnotia.SimEngine;
@@ -88,7 +87,7 @@ namespace MalbersAnimations
             }
 
             CheckWater();
-            Move(GetHorizontalAxis(), GetVerticalAxis());
+            Move(PlayerInputController.ReadAxis("Horizontal"), PlayerInputController.ReadAxis("Vertical"));
         }
 
         private void CheckWater()
@@ -174,18 +173,6 @@ namespace MalbersAnimations
         private void SendAnimationEvent(string eventName)
         {
             _animal.SendMessage(eventName, SendMessageOptions.DontRequireReceiver);
-        }
-
-        private float GetVerticalAxis()
-        {
-            float cnAxis = CnInputManager.GetAxis("Vertical");
-            return cnAxis != 0f ? cnAxis : Input.GetAxis("Vertical");
-        }
-
-        private float GetHorizontalAxis()
-        {
-            float cnAxis = CnInputManager.GetAxis("Horizontal");
-            return cnAxis != 0f ? cnAxis : Input.GetAxis("Horizontal");
         }
 
         /// <summary>

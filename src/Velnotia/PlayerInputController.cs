@@ -25,7 +25,10 @@ namespace Velnotia
             Current.Vertical = ReadAxis("Vertical");
         }
 
-        private static float ReadAxis(string axisName)
+        /// <summary>
+        /// The on-screen joystick's axis wins whenever it is non-zero; otherwise the keys'.
+        /// </summary>
+        public static float ReadAxis(string axisName)
         {
             float cnAxis = CnInputManager.GetAxis(axisName);
             return cnAxis != 0f ? cnAxis : Input.GetAxis(axisName);
