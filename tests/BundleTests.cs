@@ -46,8 +46,6 @@ public class BundleTests : GameTest
 
     bool Asked(string host, string path) => Server.Requests.Skip(_asked).Contains("GET http://" + host + "/bundles/" + path);
 
-    static void NoErrors() => Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Error || l.Type == LogType.Exception);
-
     // Millisecond frames while the real requests run, so the game's timeouts (in game time) don't run out.
     static void Pump(Func<bool> until)
     {

@@ -9,15 +9,10 @@ public class CoinsTests : GameTest
 {
     public CoinsTests()
     {
-        AdsHost.Reset();
-        AnalyticsHost.Reset();
-        BillingHost.Reset();
         RpgData.MultyplierCoinsAndExperience = 1;
     }
 
     static long Now => TimelineUtils.CurrentTimeMilis();
-
-    static void NoErrors() => Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Error || l.Type == LogType.Exception);
 
     static T Part<T>(string name, Component parent = null) where T : Component
     {

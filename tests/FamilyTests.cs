@@ -17,11 +17,6 @@ public class FamilyTests : GameTest
         }
     }
 
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Error || l.Type == LogType.Exception);
-    }
-
     static T Window<T>(string name) where T : AbstractUIConroller
     {
         var go = Inactive(name);

@@ -417,8 +417,4 @@ public class FlowTests : GameTest
         return go;
     }
 
-    private static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception || l.Type == LogType.Error);
-    }
 }

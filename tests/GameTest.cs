@@ -23,6 +23,16 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
         UnityEngine.Random.InitState(1);
+        AdsHost.Reset();
+        AnalyticsHost.Reset();
+        BillingHost.Reset();
+        NotificationsHost.Reset();
+    }
+
+    // Nothing the game ran logged an error, and no script threw.
+    protected static void NoErrors()
+    {
+        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Error || l.Type == LogType.Exception);
     }
 
     public void Dispose()

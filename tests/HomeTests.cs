@@ -420,8 +420,4 @@ public class HomeTests : GameTest
         return go;
     }
 
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Error || l.Type == LogType.Exception);
-    }
 }

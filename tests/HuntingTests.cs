@@ -19,9 +19,6 @@ public class HuntingTests : GameTest
 
     static bool Label(string text) => Object.FindObjectsOfType<TextMeshPro>().Any(t => t.text == text);
 
-    static void NoErrors() =>
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception || l.Type == LogType.Error);
-
     static MobAi Still(MobAi prey, Vector3 position)
     {
         var stats = prey.GetComponent<Stats>();

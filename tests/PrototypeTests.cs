@@ -12,11 +12,6 @@ public class PrototypeTests : GameTest
         return new GameObject(name).AddComponent<T>();
     }
 
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception || l.Type == LogType.Error);
-    }
-
     static void Press(string key)
     {
         EngineHost.SetKey(key, true);

@@ -10,10 +10,6 @@ using State = QuestController.QuestState;
 
 public class QuestTests : GameTest
 {
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception || l.Type == LogType.Error);
-    }
 
     static T Child<T>(GameObject parent, string name) where T : Component
     {

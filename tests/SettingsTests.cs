@@ -20,11 +20,6 @@ public class SettingsTests : GameTest
         return go.AddComponent<T>();
     }
 
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception || l.Type == LogType.Error);
-    }
-
     static string TempDir()
     {
         string dir = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
@@ -175,7 +170,6 @@ public class SettingsTests : GameTest
     [Fact]
     public void ReminderNotificationIsScheduledWithItsIcon()
     {
-        NotificationsHost.Reset();
         new GameObject("Notifications").AddComponent<LocalNotificationController>();
         EngineHost.Frame();
         var n = NotificationsHost.Scheduled.Single();

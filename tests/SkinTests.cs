@@ -21,7 +21,6 @@ public class SkinTests : GameTest
     // cub model and one animal; the skin manager, the skin windows and the out-of-money window.
     void BuildMenu()
     {
-        AnalyticsHost.Reset();
         outing = new Outing();
         camera2 = Inactive("camera2animals");
         playerMenu = Model("player_menu", camera2);
@@ -131,11 +130,6 @@ public class SkinTests : GameTest
     static TrackedEvent[] Purchases()
     {
         return AnalyticsHost.Events.Where(e => e.Category == "Skins" && e.Parameter1 != null).ToArray();
-    }
-
-    static void NoErrors()
-    {
-        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception);
     }
 
     [Fact]
