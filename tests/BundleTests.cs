@@ -70,13 +70,6 @@ public class BundleTests : GameTest
         File.WriteAllText(Path.Combine(Root, "bundles", "list.json"), "{\"bundles\":[" + items + "],\"version\":" + version + "}");
     }
 
-    static T Part<T>(string name, Component parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent ? parent.transform : null);
-        return go.AddComponent<T>();
-    }
-
     static GameObject Window(string name)
     {
         var go = new GameObject(name);

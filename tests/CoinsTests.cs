@@ -14,13 +14,6 @@ public class CoinsTests : GameTest
 
     static long Now => TimelineUtils.CurrentTimeMilis();
 
-    static T Part<T>(string name, Component parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent ? parent.transform : null);
-        return go.AddComponent<T>();
-    }
-
     static GameObject Hidden(string name)
     {
         var go = new GameObject(name);

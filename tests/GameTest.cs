@@ -29,6 +29,14 @@ public abstract class GameTest : IDisposable
         NotificationsHost.Reset();
     }
 
+    // A new object named name, under parent, carrying a T.
+    protected static T Part<T>(string name, Component parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent ? parent.transform : null);
+        return go.AddComponent<T>();
+    }
+
     // Nothing the game ran logged an error, and no script threw.
     protected static void NoErrors()
     {
