@@ -43,6 +43,7 @@ public class Outing
     {
         // What GlobalConfiurator does in the first scene.
         AudioConfig.Init();
+        GlobalAudioManager.Init();
         PrefabManager.Init();
         BadgeConfig.Init();
         Velnotia.Config.CameraConfig.Init();

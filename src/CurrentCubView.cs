@@ -17,6 +17,20 @@ public class CurrentCubView : MonoBehaviour
     private void OnEnable()
     {
         CubSystem.OnCubStatUpdate += OnCubStatUpdate;
+        ShowCurrent();
+    }
+
+    /// <summary>
+    /// The bars are children that wake after this view's first OnEnable, so the first show is
+    /// repeated once they have.
+    /// </summary>
+    private void Start()
+    {
+        ShowCurrent();
+    }
+
+    private void ShowCurrent()
+    {
         if (CubDatabase.cubIds.Contains(CubSystem.CurrentCubId))
         {
             Show(CubSystem.GetCubeById(CubSystem.CurrentCubId));

@@ -23,6 +23,7 @@ public class GameController : MonoBehaviour
     {
         Instance = this;
         RpgData.OnCameraModeChanged += ApplyCameraMode;
+        ApplyCameraMode();
     }
 
     private void OnDestroy()

@@ -13,6 +13,7 @@ public class GlobalConfiurator : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         AudioConfig.Init();
+        Velnotia.GlobalAudioManager.Init();
         PrefabManager.Init();
         BadgeConfig.Init();
         Velnotia.Config.CameraConfig.Init();

@@ -80,8 +80,8 @@ public class LoadSceneUI : MonoBehaviour
         }
 
         _isDownloading = true;
-        progressBar.SetProgress(0f);
         ShowState();
+        progressBar.SetProgress(0f);
         AssetBundleManager.Instance.DownloadBundle(bundleName, new BundleDonwloadCallbacks(OnUpdateProgress, OnDownloadFinished, OnDownloadCancelled, OnDownloadFailed));
     }
 

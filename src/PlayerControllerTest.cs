@@ -148,10 +148,13 @@ public class PlayerControllerTest : MonoBehaviour
     }
 
     /// <summary>
-    /// Clear the highlight so it does not stay on the last target after death.
+    /// The animal dies with its health; clear the highlight so it does not stay on the last target
+    /// after death.
     /// </summary>
     void OnPlayerDied()
     {
+        target.Die();
+
         if (_attackTarget != null)
         {
             _attackTarget.GetComponentInChildren<HighlightCircle>().Disable();

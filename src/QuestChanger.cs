@@ -19,7 +19,8 @@ public class QuestChanger : MonoBehaviour
 
     void OnChangeQuestState()
     {
-        if (QuestController.Instance.QuestCompelted(QuestController.Instance.CurrentQuest.questId)&& isNewQuestProccess == false)
+        // The flag comes first: during a switch the current quest may already be past the last one.
+        if (isNewQuestProccess == false && QuestController.Instance.QuestCompelted(QuestController.Instance.CurrentQuest.questId))
         {
             isNewQuestProccess = true;
             StartCoroutine(WaitBeforeActivateNewQuest());

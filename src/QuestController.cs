@@ -97,6 +97,12 @@ public class QuestController : MonoBehaviour {
   }
 
   public void SetCurrentQuestState(QuestState state) {
+    // Every quest has been passed: nothing is stored, and no quest model is shown.
+    if (CurrentQuest == null) {
+      ActivateQuestByIndex(CurerntQuestIndex);
+      return;
+    }
+
     if (state == QuestState.QUEST_COMPLETED) {
       string endMsg = CurrentQuest.questOverMessage;
       if (!string.IsNullOrEmpty(endMsg)) {

@@ -34,8 +34,9 @@ public class ToggleSexButton : MonoBehaviour
 		gameObject.transform.localScale = !state ? new Vector3 (0.9f, 0.9f, 0.9f) : Vector3.one;
 		_image.color = !state ? InActive : Active;
 
-		// Any toggle turning off writes false. Only the Boy toggle turning on writes true.
-		RpgData.IsPlayerBoy = state && sex == Sex.Boy;
+		// Only a toggle that is or turns on decides the saved sex.
+		if (state)
+			RpgData.IsPlayerBoy = sex == Sex.Boy;
 
 	}
 }

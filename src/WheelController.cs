@@ -94,6 +94,12 @@ public class WheelController : AbstractUIConroller
             sectorLabels[i].text = sectorWins[i].ToString();
         }
 
+        // A first launch stores the time, so the first refill comes one full span later.
+        if (!PlayerPrefs.HasKey(LastFreeSpinTime))
+        {
+            LastSpinTimeMilis = CurrentTimeMilis();
+        }
+
         // if enough time has passed since the last spin, give additional free spins
         if (CurrentTimeMilis() - LastSpinTimeMilis > DayTimeSpan)
         {
@@ -455,7 +461,7 @@ public class WheelController : AbstractUIConroller
         get
         {
             // The value is stored as a string because PlayerPrefs has no long type; when missing
-            // it falls back to now, so a first launch waits a full span before the refill.
+            // it falls back to now.
             return long.Parse(PlayerPrefs.GetString(LastFreeSpinTime, 
                     TimelineUtils.CurrentTimeMilis().ToString()));
         }

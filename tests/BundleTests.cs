@@ -114,7 +114,7 @@ public class BundleTests : GameTest
         var ui = go.AddComponent<LoadSceneUI>();
         ui.loadWindow = Window("load window");
         ui.downloadingPanel = Window("downloading");
-        ui.progressBar = Bar();
+        ui.progressBar = Part<Image>("bar", ui.downloadingPanel.transform).gameObject.AddComponent<ProgressBar>();
         ui.downloadButton = Window("download");
         ui.playButton = Window("play");
         ui.failedNotice = Window("failed");
@@ -214,6 +214,7 @@ public class BundleTests : GameTest
 
         Click(row.downloadButton);
         Assert.True(ui.loadWindow.activeSelf && ui.downloadingPanel.activeSelf);
+        Assert.Equal(0f, Progress(ui));
         Pump(() => ui.playButton.activeSelf);
         Assert.True(Asked(One, snow + "/" + snow + ".json") && Asked(One, snow + "/" + snow + ".bundle"));
         Assert.True(BundleUtils.BundleExistsAndValid(snow));

@@ -1,6 +1,7 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Velnotia;
 using Xunit;
@@ -62,7 +63,12 @@ public class CoinsTests : GameTest
     [Fact]
     public void WheelRefillsFreeSpinsAndPaysTheWeightedSector()
     {
-        PlayerPrefs.SetString("velnotia_spin_last_time", (Now - 9 * 60000).ToString());
+        // A fresh install stores the time at its first start; a start one span (8 minutes) later refills.
+        Wheel(0);
+        Assert.Equal(0, WheelController.FreeSpinCount);
+        SceneManager.LoadScene("StartSceneIsland");
+        EngineHost.Frame();
+        PlayerPrefs.SetString("velnotia_spin_last_time", (long.Parse(PlayerPrefs.GetString("velnotia_spin_last_time")) - 9 * 60000).ToString());
         var w = Wheel(0, 0, 100, 0, 0, 0, 0, 0);
         int coins = RpgData.CoinsAmount;
         Assert.Equal("Free", w.priceLabel.text);

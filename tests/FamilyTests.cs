@@ -488,6 +488,15 @@ public class FamilyTests : GameTest
         GameObject leaving = creator.GetCub(cub.id);
         Assert.Equal(cub.id, manager.CurrentCubId);
 
+        // The details show the selected cub's levels from their first open.
+        var view = Child(details.Root, "CurrentCub", Vector3.zero).AddComponent<CurrentCubView>();
+        view.cubName = view.gameObject.AddComponent<Text>();
+        System.Func<string, ProgressBar> bar = n => Child(view.gameObject, n, Vector3.zero).AddComponent<ProgressBar>();
+        (view.hunger, view.joy, view.health, view.growth) = (bar("Hunger"), bar("Joy"), bar("Health"), bar("Growth"));
+        details.Open();
+        EngineHost.Frame();
+        Assert.Equal((cub.health, "Leaves"), (view.health.Image.rectTransform.localScale.x, view.cubName.text));
+
         details.HealBtnAction();
         Assert.Equal(0.3f, cub.health, 3);
 

@@ -53,6 +53,12 @@ public class FlowTests : GameTest
         Assert.Null(o.Prey.transform.parent);
         Assert.False(o.Prey.IsGrabInMouse);
         Assert.True(o.EatWindow.EatGroup.activeSelf);
+        // The dropped body lies on the ground, and walking 5 m on past it closes the window.
+        Assert.Equal(0f, o.Prey.transform.position.y, 3);
+        EngineHost.SetAxis("Vertical", 1f);
+        EngineHost.Run(2.5f);
+        EngineHost.SetAxis("Vertical", 0f);
+        Assert.False(o.EatWindow.Root.activeSelf);
 
         // Dying while carrying drops the prey and closes the window.
         o.EatWindow.Grab();

@@ -254,6 +254,12 @@ public class HomeTests : GameTest
         Assert.True(RpgData.IsPlayerBoy);
         Assert.Equal((1f, 0.9f), (boy.transform.localScale.x, girl.transform.localScale.x));
         Assert.Equal((Color.green, Color.gray), (boy.GetComponent<Image>().color, girl.GetComponent<Image>().color));
+
+        // At a scene start only the toggle that is on decides, whichever starts last.
+        SexToggle(Sex.Boy, true);
+        SexToggle(Sex.Girl, false);
+        EngineHost.Frame();
+        Assert.True(RpgData.IsPlayerBoy);
     }
 
     [Fact]

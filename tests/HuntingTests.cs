@@ -58,6 +58,12 @@ public class HuntingTests : GameTest
         Assert.Equal(0, o.Player.CurrentMana());
         Assert.False(o.Player.IsRunningAnimationPlaying);
         Assert.True(Label("No energy!"));
+
+        // The turn follows the saved sensitivity: 120 degrees a second at 1, twice as fast at 2.
+        RpgData.TurnSensitivity = 2f;
+        EngineHost.SetAxis("Horizontal", 1f);
+        EngineHost.Run(0.25f);
+        Assert.Equal(60f, o.Player.transform.eulerAngles.y, 0);
         NoErrors();
     }
 

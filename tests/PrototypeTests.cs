@@ -109,6 +109,14 @@ public class PrototypeTests : GameTest
         Assert.False(c.playerControllerScreen.activeSelf);
         EngineHost.Run(0.2f);
         Assert.True(c.playerControllerScreen.activeSelf);
+
+        // The dead animal moves and attacks nothing.
+        Vector3 at = player.transform.position;
+        int nearHealth = near.GetComponent<LiveSystem>().CurrentHealth;
+        EngineHost.SetAxis("Vertical", 1f);
+        c.AttackBtnAction();
+        EngineHost.Run(0.5f);
+        Assert.Equal((at, nearHealth), (player.transform.position, near.GetComponent<LiveSystem>().CurrentHealth));
         NoErrors();
     }
 

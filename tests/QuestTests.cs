@@ -178,6 +178,18 @@ public class QuestTests : GameTest
         Assert.Equal("quest_2_name", QuestController.CurrentQuestName);
         Assert.Equal(new[] { "deer", "rabbit" }, quests.GetCurrentQuestItems().Select(i => i.itemName.name));
         Assert.True(quests.questsModels[1].activeSelf && !quests.questsModels[0].activeSelf);
+
+        // The last quest, as saved: once it is passed no model is shown and the next start logs no error.
+        PlayerPrefs.SetInt("velnotia_quest_index_", 2);
+        quests.SetCurrentQuestState(State.QUEST_ACTIVE);
+        coins = RpgData.CoinsAmount;
+        Kill(outing, QuestPrey(outing.SpawnPrey(new Vector3(0f, 0f, 1.5f)), "boar"));
+        EngineHost.Run(5.1f);
+        Assert.Equal(coins + 200 * mult, RpgData.CoinsAmount);
+        Assert.DoesNotContain(quests.questsModels, m => m.activeSelf);
+        SceneManager.LoadScene("StartSceneIsland");
+        EngineHost.Frame();
+        Assert.DoesNotContain(CollectQuests().questsModels, m => m.activeSelf);
         NoErrors();
     }
 

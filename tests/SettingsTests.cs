@@ -30,7 +30,10 @@ public class SettingsTests : GameTest
     [Fact]
     public void SettingsWindowSetsLevelsQualityAndCameraMode()
     {
-        var o = new Outing();
+        // A fresh start, where nothing has played a sound yet: the game's start subscribes the audio manager.
+        RpgData.OnMusicChanged = RpgData.OnSoundChanged = null;
+        new GameObject("configurator").AddComponent<GlobalConfiurator>();
+        EngineHost.Run(0.6f);
         RpgData.QualityLevel = Q.MID;
         var window = Inactive("Settings");
         var group = window.AddComponent<QualityToggleGroup>();
@@ -74,6 +77,10 @@ public class SettingsTests : GameTest
         Assert.Equal(Q.HIGH, RpgData.QualityLevel);
         Assert.True(group.high.isOn);
 
+        // The outing starts with the saved camera mode.
+        PlayerPrefs.SetInt("velnotia_is_camera_fixed", 1);
+        var o = new Outing();
+        Assert.False(o.Game.SmoothFollowCamera.enabled);
         o.Actions.SetCameraModeFixed(true);
         Assert.True(o.Game.SmoothFollowCamera.enabled);
         o.Actions.SwitchCameraMode();
@@ -111,6 +118,12 @@ public class SettingsTests : GameTest
         wrong.AddComponent<IntBinding>().Path = "RpgDataExperimental.Coins";
         wrong.SetActive(true);
         Assert.Contains(EngineHost.Logs, l => l.Type == LogType.Error && l.Message.Contains("Field not found: Coins"));
+        var mistyped = Inactive("Mistyped");
+        mistyped.AddComponent<Text>();
+        mistyped.AddComponent<IntBinding>().Path = "RpgDataExperimental.PlayerName";
+        mistyped.SetActive(true);
+        Assert.Contains(EngineHost.Logs, l => l.Type == LogType.Error && l.Message.Contains("Field PlayerName has incorrect type"));
+        Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception);
     }
 
     [Fact]

@@ -116,7 +116,7 @@ namespace MalbersAnimations
 
             if (turning)
             {
-                _motor.Turn(horizontal);
+                _motor.Turn(horizontal * RpgData.TurnSensitivity);
             }
 
             if (vertical > 0.1f)

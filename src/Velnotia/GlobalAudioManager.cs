@@ -13,10 +13,15 @@ namespace Velnotia
         private static GameObject _host;
         private static readonly Dictionary<string, AudioSource> _sources = new Dictionary<string, AudioSource>();
 
-        // RpgData raises these without a null check: the audio manager is their subscriber.
-        static GlobalAudioManager()
+        /// <summary>
+        /// RpgData raises these without a null check: the audio manager subscribes at the game's
+        /// start (GlobalConfiurator), once however often it is called.
+        /// </summary>
+        public static void Init()
         {
+            RpgData.OnSoundChanged -= ApplySoundLevel;
             RpgData.OnSoundChanged += ApplySoundLevel;
+            RpgData.OnMusicChanged -= ApplyMusicLevel;
             RpgData.OnMusicChanged += ApplyMusicLevel;
         }
 

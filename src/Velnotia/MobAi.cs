@@ -198,10 +198,16 @@ namespace Velnotia
             IsGrabInMouse = false;
             transform.SetParent(_parent);
 
-            Vector3 ground = transform.position;
-            if (Utils.GetTerrainPoint(transform.position + Vector3.up, ref ground))
+            // The ground is the nearest solid collider below that is not part of this body (its
+            // own collider and its eat trigger are met first).
+            float nearest = Mathf.Infinity;
+            foreach (RaycastHit hit in Physics.RaycastAll(new Ray(transform.position + Vector3.up, Vector3.down)))
             {
-                transform.position = ground;
+                if (hit.distance < nearest && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
+                {
+                    nearest = hit.distance;
+                    transform.position = hit.point;
+                }
             }
             transform.rotation = Quaternion.Euler(0f, transform.eulerAngles.y, 0f);
         }

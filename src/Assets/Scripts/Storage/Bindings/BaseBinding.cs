@@ -43,7 +43,7 @@ namespace Assets.Scripts.Storage.Bindings {
                         // type.
                         _prop = fieldValue as BaseProperty<T>;
                         if (_prop == null)
-                            Log.ErrF("Field {0} has incorrect type");
+                            Log.ErrF("Field {0} has incorrect type", field);
                     }
                     else
                         Log.ErrF("Field not found: {0}", field);
