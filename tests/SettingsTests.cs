@@ -36,10 +36,6 @@ public class SettingsTests : GameTest
         EngineHost.Run(0.6f);
         RpgData.QualityLevel = Q.MID;
         var window = Inactive("Settings");
-        var group = window.AddComponent<QualityToggleGroup>();
-        group.low = Add<Toggle>(window, "Low");
-        group.mid = Add<Toggle>(window, "Mid");
-        group.high = Add<Toggle>(window, "High");
         var tab = window.AddComponent<SettingsWindowTabController>();
         tab.musicSlider = Add<Slider>(window, "Music");
         tab.soundSlider = Add<Slider>(window, "Sound");
@@ -52,11 +48,16 @@ public class SettingsTests : GameTest
         tab.sensitivitySlider.onValueChanged.AddListener(v => tab.SetSensitivity = v);
         window.SetActive(true);
         EngineHost.Frame();
+        Assert.Equal((RpgData.MusicLevel, RpgData.SoundLevel, RpgData.TurnSensitivity), (tab.musicSlider.value, tab.soundSlider.value, tab.sensitivitySlider.value));
 
+        var quality = Inactive("Quality");
+        var group = quality.AddComponent<QualityToggleGroup>();
+        group.low = Add<Toggle>(quality, "Low");
+        group.mid = Add<Toggle>(quality, "Mid");
+        group.high = Add<Toggle>(quality, "High");
+        quality.SetActive(true);
         Assert.True(group.mid.isOn);
         Assert.False(group.low.isOn || group.high.isOn);
-        Assert.Equal(RpgData.MusicLevel, tab.musicSlider.value);
-        Assert.Equal(RpgData.SoundLevel, tab.soundSlider.value);
 
         tab.musicSlider.value = 0.2f;
         tab.soundSlider.value = 0.8f;
