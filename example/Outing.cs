@@ -162,7 +162,9 @@ public class Outing
         go.tag = "Player";
 
         go.AddComponent<ObjectId>().Id = PlayerId;
-        go.AddComponent<RpgSystem>().xpPerLevel = XpPerLevel;
+        var rpg = go.AddComponent<RpgSystem>();
+        rpg.xpPerLevel = XpPerLevel;
+        rpg.isLevelsEndless = true;
         go.AddComponent<Stats>();
         go.AddComponent<PlayerLiveSystem>();
         go.AddComponent<AnimalBehaviorTest>();

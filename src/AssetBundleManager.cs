@@ -332,6 +332,7 @@ public class AssetBundleManager : MonoBehaviour
             {
                 BundleUtils.SaveBundleDescriptor(bundle.name, descriptor);
 
+                www.Dispose();
                 DownloadBundleFile(bundle);
                 yield break; // Exit, bundle donwloading started
             }
@@ -365,6 +366,7 @@ public class AssetBundleManager : MonoBehaviour
         if (www.isError || timeOut)
         {
             Log.Err("Descriptor download failed from [server 2]");
+            www.Dispose();
             _isDownloading = false;
             _actions.OnDownloadFailed();
             yield break;
@@ -372,6 +374,7 @@ public class AssetBundleManager : MonoBehaviour
 
         // Descriptor donwloaded
         string c2 = www.downloadHandler.text;
+        www.Dispose();
         BundleDescriptor desc2 = FileUtils.FromJson<BundleDescriptor>(c2);
 
         if (desc2 != null && !desc2.IsEmpty())

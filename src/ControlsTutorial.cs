@@ -30,7 +30,7 @@ public class ControlsTutorial : MonoBehaviour {
 		}
         if(Input.GetKeyDown("escape"))
         {
-			Cursor.lockState = CursorLockMode.Locked;
+			Cursor.lockState = CursorLockMode.None;
 			Cursor.visible = true;
 		}
 	}

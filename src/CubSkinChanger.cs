@@ -64,6 +64,7 @@ public class CubSkinChanger : AbstractSkinChanger
         if(!_id.Equals(newId))
         {
             _id = newId;
+            SetUpCurrentSkin();
         }
     }
 

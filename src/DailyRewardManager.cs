@@ -57,11 +57,11 @@ public class DailyRewardManager : MonoBehaviour
         var dt = curTime - LastCheckedTime;
         var maxTime = 2 * TimelineUtils.DAY_IN_MILLISECONS;
        
-        // Within a day of the last claim, only a fresh cycle is rewarded, so reopening the app
-        // that day gives nothing.
+        // Within a day of the last claim, only a first start (no day saved yet) is rewarded, so
+        // reopening the app that day gives nothing.
         if(dt < TimelineUtils.DAY_IN_MILLISECONS)
         {
-            if(OpenedDay == 0)
+            if(!PlayerPrefs.HasKey("opened_day_reward"))
                 RewardUser();
         } 
         else if(dt >= TimelineUtils.DAY_IN_MILLISECONS && dt < maxTime) 

@@ -75,7 +75,7 @@ public class HomeTutorialUIController : MonoBehaviour
 		HideRest (_index);
 		RootOverlay.enabled = true;
 
-		if (tutorialElements[_index].IsTopPossition)
+		if (_index < tutorialElements.Length && tutorialElements[_index].IsTopPossition)
 		{
 			RootDescriptionWindow.transform.localPosition = _topPossition;
 		}

@@ -217,7 +217,7 @@ public class PetAi : MonoBehaviour
         if (!_closeTarget.LS.isDead())
         {
             _closeTarget.LS.takeDamage(_stats.attack);
-            GlobalAudioManager.StopSound("attack");
+            GlobalAudioManager.PlaySound("attack");
         }
         else
         {
@@ -239,7 +239,7 @@ public class PetAi : MonoBehaviour
         var spawner = GetComponent<BloodSpawner>();
         spawner.SpawnBlood();
 
-        GlobalAudioManager.StopSound("hero_die");
+        GlobalAudioManager.PlaySound("hero_die");
     }
 
     /// <summary>

@@ -162,6 +162,10 @@ public class PhotoBoothController : MonoBehaviour {
 
 		RenderTexture rt = new RenderTexture(400, 400, 24);
 		_currentCam.targetTexture = rt;
+		if (_screenShot != null) {
+			Destroy(picData.sprite);
+			Destroy(_screenShot);
+		}
 		_screenShot = new Texture2D(400, 400, TextureFormat.RGB24, false);
 		_currentCam.Render();
 		// ReadPixels copies from the active render texture, so rt must be active here and cleared

@@ -32,6 +32,10 @@ public class PlayerPrefsMigration : MonoBehaviour
             string[] array = new string[0];
             var fileInfo = new System.IO.FileInfo(filePath);
             Debug.Log("[PlayerPrefsMigration]: fileInfo " + fileInfo.ToString());
+            if (!fileInfo.Exists)
+            {
+                return array;
+            }
             
             var xmlDocument = new XmlDocument();
             // With the resolver cleared, loading does not fetch external entities or DTDs.
@@ -58,7 +62,7 @@ public class PlayerPrefsMigration : MonoBehaviour
 
             Debug.Log("[PlayerPrefsMigration] prefsPath: " + prefsPath);
             string[] array = new string[0];
-            if (!String.IsNullOrEmpty(prefsPath))
+            if (System.IO.File.Exists(prefsPath))
             {
                 var fileInfo = new System.IO.FileInfo(prefsPath);
                 var dict = new Dictionary<string, object>();

@@ -23,7 +23,8 @@ public class QuestChanger : MonoBehaviour
         if (isNewQuestProccess == false && QuestController.Instance.QuestCompelted(QuestController.Instance.CurrentQuest.questId))
         {
             isNewQuestProccess = true;
-            StartCoroutine(WaitBeforeActivateNewQuest());
+            // Runs on the controller, so the switch ends even if this quest item is hidden or destroyed meanwhile.
+            QuestController.Instance.StartCoroutine(WaitBeforeActivateNewQuest());
         }
     }
 

@@ -141,15 +141,15 @@ public class RpgSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Endless levels stop at the table length and clamp XP to the last threshold; otherwise levels
-    /// keep rising using the last table entry.
+    /// Endless levels keep rising using the last table entry; otherwise levels stop at the table
+    /// length and XP is clamped to the last threshold.
     /// </summary>
     private void LevelUp()
     {
         if (CurrentXp <= MaxXp)
             return;
 
-        if (isLevelsEndless)
+        if (!isLevelsEndless)
         {
             if (CurrentLevel < MaxLevel)
             {

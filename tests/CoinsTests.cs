@@ -192,6 +192,7 @@ public class CoinsTests : GameTest
         Open(1.1);
         m = Open(1.1);
         Assert.Equal(1, State(m.day3, "lockState"));
+        Assert.False(Open(0).root.activeSelf);
         Assert.Equal(coins + 450, RpgData.CoinsAmount);
         NoErrors();
     }

@@ -432,6 +432,14 @@ public class FamilyTests : GameTest
         Assert.NotNull(feed.positionOfHam.GetComponentInChildren<HamController>());
         Assert.Equal(6, State(CurrentCub));
 
+        // The stock runs out while a piece is still out: letting it go on the cub feeds nothing.
+        RpgData.ReduceMeat(RpgData.MeatCount);
+        piece = feed.positionOfHam.GetComponentInChildren<HamController>();
+        EngineHost.Frame();
+        piece.OnDrag();
+        piece.OnUp();
+        Assert.Equal(0.5f - 0.333f, cub.hungerLevel, 3);
+
         interaction.Close();
         Assert.True(hud.activeSelf);
         Assert.True(details.Root.activeSelf);

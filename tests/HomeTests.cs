@@ -274,6 +274,8 @@ public class HomeTests : GameTest
         tutorial.ShowCurrentAndMoveToNext();
         Assert.True(tutorial.tutorialElements[1].Overlay.activeSelf && !tutorial.tutorialElements[0].Overlay.activeSelf);
         Assert.Equal("tip_cub", tutorial.Description.Term);
+        tutorial.ShowCurrentAndMoveToNext();
+        Assert.Contains(EngineHost.Logs, l => l.Message == "[GameTutorialUIController] is ENDED");
         tutorial.CompleteHomeTutorial();
         Assert.False(tutorial.tutorialElements[1].Element.activeSelf || tutorial.RootDescriptionWindow.activeSelf || tutorial.RootOverlay.enabled);
         Assert.True(RpgData.Tutorial);
@@ -321,6 +323,16 @@ public class HomeTests : GameTest
         player.transform.position = Vector3.zero;
         EngineHost.Run(1f);
         Assert.True(EngineHost.GuiLabels.Single().Color.a <= 0f);
+
+        // A click locks and hides the cursor; Escape frees and shows it.
+        EngineHost.SetMouseButton(0, true);
+        EngineHost.Frame();
+        Assert.True(Cursor.lockState == CursorLockMode.Locked && !Cursor.visible);
+        EngineHost.SetMouseButton(0, false);
+        EngineHost.SetKey("escape", true);
+        EngineHost.Frame();
+        EngineHost.SetKey("escape", false);
+        Assert.True(Cursor.lockState == CursorLockMode.None && Cursor.visible);
     }
 
     static Destination Place(HomeItemType item)

@@ -274,6 +274,11 @@ public class HuntingTests : GameTest
         NoErrors();
     }
 
+    static AudioSource Sound(string clip)
+    {
+        return GameObject.Find("GlobalAudioManager").GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == clip);
+    }
+
     [Fact]
     public void PetFollowsTheRunningPlayerAndJoinsItsAttack()
     {
@@ -302,6 +307,11 @@ public class HuntingTests : GameTest
         o.Actions.PlayerAttack();
         EngineHost.Run(3f);
         Assert.True(prey.LS.CurrentHealth <= 60 - 10 - 7);
+        Assert.True(Sound("attack").isPlaying);
+
+        GlobalAudioManager.StopAllSounds();
+        go.GetComponent<LiveSystem>().takeDamage(1000);
+        Assert.True(Sound("hero_die").isPlaying);
         NoErrors();
     }
 

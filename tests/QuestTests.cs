@@ -168,6 +168,8 @@ public class QuestTests : GameTest
         int coins = RpgData.CoinsAmount, xp = outing.PlayerRpg.TotalXp, mult = RpgData.MultyplierCoinsAndExperience;
 
         Kill(outing, QuestPrey(outing.SpawnPrey(new Vector3(0f, 0f, 2f)), "rabbit"));
+        // The first body is removed during the wait; the switch still ends.
+        UnityEngine.Object.Destroy(outing.Prey.gameObject);
 
         Assert.Equal(State.QUEST_CLOSED, quests.GetQuestState("quest_1"));
         Assert.Equal(State.QUEST_AVAILABLE, quests.GetQuestState("quest_2"));

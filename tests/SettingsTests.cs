@@ -178,6 +178,11 @@ public class SettingsTests : GameTest
         logs = EngineHost.Logs.Select(l => l.Message).ToList();
         Assert.Contains("[PLayerPrefsMigration]: velnotia_player_name : Rex", logs);
         Assert.Contains("[PLayerPrefsMigration]: velnotia_meatcount : 7", logs);
+
+        // A first start has no preferences file yet: nothing to migrate.
+        new GameObject("Migration").AddComponent<PlayerPrefsMigration>();
+        EngineHost.Platform = RuntimePlatform.IPhonePlayer;
+        new GameObject("Migration").AddComponent<PlayerPrefsMigration>();
         NoErrors();
     }
 
@@ -238,6 +243,7 @@ public class SettingsTests : GameTest
         rpg.addPoints(3);
         rpg.addDamage(7);
         rpg.addRunSpeed(1.5f);
+        rpg.addSpeedLevel(2);
         for (int i = 0; i < 5; i++) rpg.addFamilyMember();
         rpg.incXp(130.9f);
         Assert.Equal(1, levels);
@@ -249,7 +255,7 @@ public class SettingsTests : GameTest
         var data = new DataHandler();
         Assert.Equal(3, data.getPlayerPoints());
         Assert.Equal(3, data.getPlayerFamilyMembersLevel());
-        Assert.Equal(1.5f, data.getPlayerRunSpeed());
+        Assert.Equal((1.5f, 2), (data.getPlayerRunSpeed(), data.getPlayerSpeedLevel()));
         back.incXp(1000);
         back.incXp(1000);
         Assert.Equal(1f, back.getXpLevel());

@@ -296,6 +296,7 @@ public class SkinTests : GameTest
         Assert.False(camera2.activeSelf || cubWindow.Root.activeSelf);
         Assert.False(GameController.Instance.IsOpenedCharacterScreen);
         actions.ShowCubInViewWindow(8);
+        Assert.Equal("skin_night_unlit", Look(cubMenu));
         cubWindow.Open();
         Assert.Equal("skin_night_unlit", Look(cubMenu));
         NoErrors();

@@ -52,8 +52,7 @@ namespace Velnotia {
 		}
 
 		/// <summary>
-		/// Subscribers and the cub feeding run even with no meat left, so eating with an empty
-		/// stock still counts.
+		/// With no meat left nothing is eaten: subscribers and the cub feeding do not run.
 		/// </summary>
 		public void Eat(){
 			if (RpgData.MeatCount > 0) {
@@ -68,6 +67,7 @@ namespace Velnotia {
 
 			} else {
 				Debug.Log ("cant' eat there are no food availble");
+				return;
 			}
 
 			if (OnEat != null) {

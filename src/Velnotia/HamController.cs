@@ -56,7 +56,9 @@ namespace Velnotia {
 			} else {
 				// The slide back can be cut short by the next drag.
 				_coroutine = StartCoroutine (Transition ());
-				CubesManager.Instance.CurrentCub.Idle ();
+				if (CubesManager.Instance != null) {
+					CubesManager.Instance.CurrentCub.Idle ();
+				}
 			}
 		}
 

@@ -34,6 +34,7 @@ namespace Velnotia
 				Gold.SetActive(false);
 			}
 			text.GetComponent<I2.Loc.Localize>().SetTerm(term);
+			StopAllCoroutines();
 			StartCoroutine(showNotification(LifeTime));
 		}
 
@@ -44,6 +45,7 @@ namespace Velnotia
 			text.GetComponent<I2.Loc.Localize>().SetTerm(RealMoneyTerm);
 			text.text = string.Format(text.text, amount);
 			GlobalAudioManager.PlaySound("coins_drop");
+			StopAllCoroutines();
 			StartCoroutine(showNotification(LifeTime));
 		}
 

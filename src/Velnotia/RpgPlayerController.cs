@@ -579,9 +579,8 @@ namespace Velnotia
 
             PetAttack(_nearest);
 
-            // Range(0, 100) returns 0..99 and the test uses <=, so a crit chance of 0 still crits
-            // on a roll of 0, about one hit in a hundred.
-            bool isCritical = UnityEngine.Random.Range(0, 100) <= GetCurrentCrit();
+            // Range(0, 100) returns 0..99, so a crit chance of n percent crits on n of the hundred rolls.
+            bool isCritical = UnityEngine.Random.Range(0, 100) < GetCurrentCrit();
             int damage = (int)(GetCurrentAttack() * times);
             if (isCritical)
             {
@@ -637,7 +636,7 @@ namespace Velnotia
 
             PetAttack(_nearest);
 
-            bool isCritical = UnityEngine.Random.Range(0, 100) <= GetCurrentCrit();
+            bool isCritical = UnityEngine.Random.Range(0, 100) < GetCurrentCrit();
             int damage = GetCurrentAttack();
             if (isCritical)
             {
@@ -709,9 +708,8 @@ namespace Velnotia
         public void FindPets()
         {
             var peds = FindObjectsOfType<PetAi>();
-            // This predicate removes every non-null entry, keeping only destroyed pets, before the
-            // enabled pets found in the scene are added.
-            _pets.RemoveAll((o) => o != null);
+            // The list is rebuilt from the enabled pets found in the scene, so destroyed pets drop out.
+            _pets.Clear();
 
             for (int i = 0; i < peds.Length; i++)
             {
