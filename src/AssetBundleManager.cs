@@ -48,8 +48,8 @@ public class AssetBundleManager : MonoBehaviour
     private const bool IsDebug = false;
     private const float DOWNLOAD_TIMEOUT = 15f;
 
-    private const string PrimaryServerUrl = "http://bundles-one.example";
-    private const string MirrorServerUrl = "http://bundles-two.example";
+    private const string PrimaryServerUrl = "https://bundles-one.example";
+    private const string MirrorServerUrl = "https://bundles-two.example";
     
     private BundleDonwloadCallbacks _actions;
     private float _downloadProgress;

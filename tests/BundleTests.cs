@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using I2.Loc;
@@ -24,11 +25,18 @@ public class BundleTests : GameTest
     static readonly BundleServer Server = StartServer();
     readonly int _asked;
 
-    // The proxy as http_proxy would set it (the test host read its variables before the server had a port).
+    // The proxy as https_proxy would set it (the test host read its variables before the server had a port), and
+    // the server's authority trusted in the user's store, under a temporary HOME so the machine's own is untouched.
     static BundleServer StartServer()
     {
         var server = new BundleServer(Root);
         HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(server.ProxyUrl);
+        Environment.SetEnvironmentVariable("HOME", Path.Combine(Root, "home"));
+        using (var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser))
+        {
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(X509CertificateLoader.LoadCertificate(server.Certificate.RawData));
+        }
         return server;
     }
 
@@ -44,7 +52,7 @@ public class BundleTests : GameTest
 
     static string Unique(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 6);
 
-    bool Asked(string host, string path) => Server.Requests.Skip(_asked).Contains("GET http://" + host + "/bundles/" + path);
+    bool Asked(string host, string path) => Server.Requests.Skip(_asked).Contains("GET https://" + host + "/bundles/" + path);
 
     // Millisecond frames while the real requests run, so the game's timeouts (in game time) don't run out.
     static void Pump(Func<bool> until)
