@@ -166,8 +166,7 @@ public class HuntingTests : GameTest
         EngineHost.Run(1.1f);
         Assert.Equal(40, prey.LS.CurrentHealth);
         Assert.NotNull(GameObject.Find("StealthAttackLabel(Clone)"));
-        Assert.Contains(GameObject.Find("GlobalAudioManager").GetComponents<AudioSource>(),
-            s => s.clip != null && s.clip.name == "sneak_attack");
+        Assert.NotNull(Sound("sneak_attack"));
 
         prey.MakePeaceful();
         EngineHost.Frame();

@@ -169,7 +169,6 @@ namespace StandIn
                         Thread.Sleep(DelayMs);
                         stream.Write(body, half, body.Length - half);
                     }
-                    stream.Flush();
                 }
                 catch (IOException)
                 {
