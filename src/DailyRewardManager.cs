@@ -30,14 +30,12 @@ public class DailyRewardManager : MonoBehaviour
             // Stored as a string because the millisecond time does not fit the int that
             // PlayerPrefs can hold.
             var lastTimeVal = PlayerPrefs.GetString("reward_lst_time_checked", "0");
-            long res = Convert.ToInt64(lastTimeVal);
-            return res;
+            return Convert.ToInt64(lastTimeVal);
         }
 
         set
         {
-            string valToSave = value.ToString("G");
-            PlayerPrefs.SetString("reward_lst_time_checked", valToSave);
+            PlayerPrefs.SetString("reward_lst_time_checked", value.ToString("G"));
         }
     }
 

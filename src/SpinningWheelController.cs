@@ -31,10 +31,10 @@ public class SpinningWheelController : MonoBehaviour {
         botLamps.SetInteger("LampsStateValue", 2);
         greenArrow.SetInteger("arrowState", 1);
 
-        StartCoroutine(ChangeValues());
+        StartCoroutine(WaitToWinAnim());
     }
 
-    IEnumerator ChangeValues()
+    IEnumerator WaitToWinAnim()
     {
         for (int i = 0; i < 2; i++)
         {

@@ -20,9 +20,9 @@ public class WatchVideoBoxLootDroper : MonoBehaviour
     /// </summary>
     private void chooseWhatToDrop ()
     {
-        int val = UnityEngine.Random.Range(0, 100); // val from 0 to 99
+        int roll = UnityEngine.Random.Range(0, 100); // roll from 0 to 99
 
-        if(chanceWatchVideo > val)
+        if(chanceWatchVideo > roll)
         {
             // generate video loot box
             _collectible.type = Collectible.CollectibleType.WATCH_VIDEO;
@@ -30,7 +30,7 @@ public class WatchVideoBoxLootDroper : MonoBehaviour
             // 39.
             _collectible.amount = UnityEngine.Random.Range(5, 40);
         }
-        else if(val >= chanceWatchVideo && val < (chanceWatchVideo + chanceHealth))
+        else if(roll >= chanceWatchVideo && roll < (chanceWatchVideo + chanceHealth))
         {
             // generate health potion
             _collectible.amount = 1;

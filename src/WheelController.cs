@@ -6,7 +6,7 @@ using Velnotia;
 using UnityEngine.UI;
 
 /// <summary>
-/// Runs the fortune wheel: free spins refill after DayTimeSpan, paid spins cost SpinPrice coins,
+/// Runs the fortune wheel: free spins refill after FreeSpinRefillSpan, paid spins cost SpinPrice coins,
 /// and every maxSpinsRaw spins made within streakBoundsMinutes of each other start a cooldown of
 /// minutesBetweenStreaks.
 /// </summary>
@@ -44,7 +44,7 @@ public class WheelController : AbstractUIConroller
     static bool OfferWindowOpened;
     public int[] sectorWins;
     public Text[] sectorLabels;
-    private long DayTimeSpan;
+    private long FreeSpinRefillSpan;
 
 
     bool _freeSpinsEnded;
@@ -63,10 +63,9 @@ public class WheelController : AbstractUIConroller
 
     public WheelController()
     {
-        // DayTimeSpan is the wait before the next batch of free spins, here 8 minutes, or 480000
-        // ms.
+        // FreeSpinRefillSpan is the wait before the next batch of free spins: 8 minutes, or 480000 ms.
         System.TimeSpan span = new System.TimeSpan(0, 0, 8, 0);// 8 minutes
-        DayTimeSpan = (long)span.TotalMilliseconds;
+        FreeSpinRefillSpan = (long)span.TotalMilliseconds;
     }
 
 
@@ -101,7 +100,7 @@ public class WheelController : AbstractUIConroller
         }
 
         // if enough time has passed since the last spin, give additional free spins
-        if (CurrentTimeMilis() - LastSpinTimeMilis > DayTimeSpan)
+        if (CurrentTimeMilis() - LastSpinTimeMilis > FreeSpinRefillSpan)
         {
             // The refill time is saved before the spins are added, so reopening the scene within
             // the span adds nothing more.
@@ -184,16 +183,13 @@ public class WheelController : AbstractUIConroller
         // Zero means no cooldown was ever started or ResetTimer cleared it.
         if (SpinStreakTimeMilis == 0)
             return true;
-        var secsLeft = GetTimerSecondsLeft();
-        var over = secsLeft <= 0;
-        return over;
+        return GetTimerSecondsLeft() <= 0;
     }
     int GetTimerSecondsLeft()
     {
-        var times = CurrentTimeMilis() - SpinStreakTimeMilis;
+        var elapsedMilis = CurrentTimeMilis() - SpinStreakTimeMilis;
         // With minutesBetweenStreaks = 2 and 30 s elapsed, this gives 120 - 30 = 90 seconds left.
-        var secsLeft = minutesBetweenStreaks * 60 - GetSecondsFromMilis(times);
-        return secsLeft;
+        return minutesBetweenStreaks * 60 - GetSecondsFromMilis(elapsedMilis);
     }
 
     void SetTimer()
@@ -251,8 +247,7 @@ public class WheelController : AbstractUIConroller
                 {
                     // The upper bound of this int overload is exclusive, so the index lands in
                     // 4..7.
-                    var rnd = UnityEngine.Random.Range(4, 8);
-                    SpinInternal(rnd); // give boosted chances
+                    SpinInternal(UnityEngine.Random.Range(4, 8)); // give boosted chances
                 }
                 else
                 {

@@ -155,7 +155,7 @@ namespace Velnotia {
 			times.Add (TimerType.TIMER_JOY, joy);
 			times.Add (TimerType.TIMER_HEALTH, health);
 
-			float minSpeed;
+			float sectorSpeed;
 			KeyValuePair<TimerType,Timeline> nearest;
 			while (true) {
 				// Stops when every timeline has one sector left; their ends are taken as equal,
@@ -168,7 +168,7 @@ namespace Velnotia {
 				}
 
 				// Consumes the sector that ends first and trims the others to its end.
-				nearest = GetNearest (times, out minSpeed);
+				nearest = GetNearest (times, out sectorSpeed);
 				foreach (var item in times) {
 					if (item.Key == nearest.Key) {
 						continue;
@@ -178,7 +178,7 @@ namespace Velnotia {
 
 				{
 					long delta = nearest.Value.First.EndTime - nearest.Value.First.StartTime;
-					ans += generalProgressSpeedMilis * delta * minSpeed;
+					ans += generalProgressSpeedMilis * delta * sectorSpeed;
 					nearest.Value.Line.RemoveAt (0);
 				}
 			}

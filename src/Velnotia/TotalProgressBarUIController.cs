@@ -33,8 +33,8 @@ namespace Velnotia
         /// </summary>
         public void SetPlayerXp(int current, int max, bool isShowPercent = false)
         {
-            float percentner = ((float)current/(float)max);
-            playerXpBar.SetProgress(1-percentner);
+            float xpShare = ((float)current/max);
+            playerXpBar.SetProgress(1-xpShare);
 
             if(isShowPercent)
             {
