@@ -49,8 +49,7 @@ public class CubDatabase {
 	private static void LoadCubs() {
 		for (int i = 0; i < cubIds.Count; i++) {
 			int cubId = cubIds [i];
-			CubData cubData = GetCubDataInternal (cubId);
-			CubDatabase.cubData.Add (cubId, cubData);
+			cubData.Add (cubId, GetCubDataInternal (cubId));
 		}
 	}
 
@@ -169,8 +168,7 @@ public class CubDatabase {
 	}
 
 	public static void SaveCub (int cubId) {
-		CubData data = cubData [cubId];
-		SaveCub (data);
+		SaveCub (cubData [cubId]);
 	}
 
 	/// <summary>

@@ -40,7 +40,7 @@ public class CubSkinChanger : AbstractSkinChanger
         _id = _cubIdHolder.Id;
         SetUpCurrentSkin();
         // Makes sure the first configured skin is always owned.
-        AddToStorage((int) SkinsConfig.SkinsData[0].skinId);
+        AddToStorage(SkinsConfig.SkinsData[0].skinId);
     }
 
     public override void SetUpCurrentSkin()
@@ -72,9 +72,9 @@ public class CubSkinChanger : AbstractSkinChanger
     /// When the LOD model changes, the renderer is taken from the new model and the saved skin is
     /// applied again.
     /// </summary>
-    private void OnLodGroupChanged(CubController.LodGroup obj)
+    private void OnLodGroupChanged(CubController.LodGroup lodGroup)
     {
-        MeshRenderer = obj.Model.GetComponentInChildren<SkinnedMeshRenderer>();
+        MeshRenderer = lodGroup.Model.GetComponentInChildren<SkinnedMeshRenderer>();
         SetUpCurrentSkin();
     }
 }

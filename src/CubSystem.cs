@@ -156,48 +156,48 @@ public class CubSystem {
 		long now = TimelineUtils.CurrentTimeMilis ();
 		foreach (KeyValuePair<int, CubData> item in CubDatabase.cubData) {
             int currentId = item.Key;
-            CubData altData = item.Value;
+            CubData cubData = item.Value;
             // Snapshot of pre-update values; the growth timelines need both old and new levels.
-            CubData data = altData.ShallowCopy();
-			if (now > altData.hungerTime) {
-				float deltaInSec = (float)(now - altData.hungerTime) / 1000.0f;
+            CubData oldData = cubData.ShallowCopy();
+			if (now > cubData.hungerTime) {
+				float deltaInSec = (now - cubData.hungerTime) / 1000.0f;
 				float deltaStat = deltaInSec * CubConfig.HungerSpeedPerSecond;
-				altData.hungerLevel = Mathf.Clamp01 (altData.hungerLevel + deltaStat);
-				altData.hungerTime = now;
-				CubStatsUpdateCallback (altData, TimerType.TIMER_HUNGER);
+				cubData.hungerLevel = Mathf.Clamp01 (cubData.hungerLevel + deltaStat);
+				cubData.hungerTime = now;
+				CubStatsUpdateCallback (cubData, TimerType.TIMER_HUNGER);
 			}
 
-			if (now > altData.joyTime) {
-				float deltaInSec = (float)(now - altData.joyTime) / 1000.0f;
+			if (now > cubData.joyTime) {
+				float deltaInSec = (now - cubData.joyTime) / 1000.0f;
 				float deltaStat = deltaInSec * CubConfig.JoySpeedPerSecond;
-				altData.joyLevel = Mathf.Clamp01 (altData.joyLevel - deltaStat);
-				altData.joyTime = now;
-				CubStatsUpdateCallback (altData, TimerType.TIMER_JOY);
+				cubData.joyLevel = Mathf.Clamp01 (cubData.joyLevel - deltaStat);
+				cubData.joyTime = now;
+				CubStatsUpdateCallback (cubData, TimerType.TIMER_JOY);
 			}
 
-			if (now > altData.healTime) {
-				float deltaInSec = (float)(now - altData.healTime) / 1000.0f;
+			if (now > cubData.healTime) {
+				float deltaInSec = (now - cubData.healTime) / 1000.0f;
 				float deltaStat = deltaInSec * CubConfig.HealthSpeedPerSecond;
-				altData.health = Mathf.Clamp01 (altData.health - deltaStat);
-				altData.healTime = now;
-				CubStatsUpdateCallback (altData, TimerType.TIMER_HEALTH);
+				cubData.health = Mathf.Clamp01 (cubData.health - deltaStat);
+				cubData.healTime = now;
+				CubStatsUpdateCallback (cubData, TimerType.TIMER_HEALTH);
 			}
 
-			if (altData.progress < 1f && now > altData.lastTime) {
+			if (cubData.progress < 1f && now > cubData.lastTime) {
 				float progressSpeed = CubConfig.ProgressSpeedPerSecond / 1000;
 				// Hunger is inverted (1 - level) so that for all three stats a higher value means
 				// better care.
-				Timeline hunger = TimelineUtils.CreateStatTimeline (now, altData.lastTime, data.hungerTime, 1 - data.hungerLevel, 1 - altData.hungerLevel, CubConfig.HungerSpeedPerSecond);
-				Timeline joy = TimelineUtils.CreateStatTimeline (now, altData.lastTime, data.joyTime, data.joyLevel, altData.joyLevel, CubConfig.JoySpeedPerSecond);
-				Timeline health = TimelineUtils.CreateStatTimeline (now, altData.lastTime, data.healTime, data.health, altData.health, CubConfig.HealthSpeedPerSecond);
+				Timeline hunger = TimelineUtils.CreateStatTimeline (now, cubData.lastTime, oldData.hungerTime, 1 - oldData.hungerLevel, 1 - cubData.hungerLevel, CubConfig.HungerSpeedPerSecond);
+				Timeline joy = TimelineUtils.CreateStatTimeline (now, cubData.lastTime, oldData.joyTime, oldData.joyLevel, cubData.joyLevel, CubConfig.JoySpeedPerSecond);
+				Timeline health = TimelineUtils.CreateStatTimeline (now, cubData.lastTime, oldData.healTime, oldData.health, cubData.health, CubConfig.HealthSpeedPerSecond);
 				float delta = TimelineUtils.GetProgressChange (hunger, joy, health, progressSpeed);
-				altData.progress += delta;
-				if (altData.progress >= 1.0f) {
-					altData.progress = 1.0f;
+				cubData.progress += delta;
+				if (cubData.progress >= 1.0f) {
+					cubData.progress = 1.0f;
 				}
-				CubStatsUpdateCallback (altData, TimerType.TIMER_GENERAL);
+				CubStatsUpdateCallback (cubData, TimerType.TIMER_GENERAL);
 				// lastTime moves only while growing, so once progress hits 1 it stops changing.
-				altData.lastTime = now;
+				cubData.lastTime = now;
 			}
 		}
 	}

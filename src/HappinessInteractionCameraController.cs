@@ -26,8 +26,8 @@ public class HappinessInteractionCameraController : FlyingCamera {
 		}
 	}
 
-	void UpdateProgressBar(bool state){
-		if (state) {
+	void UpdateProgressBar(bool isTouched){
+		if (isTouched) {
 			Velnotia.CubesManager.Instance.CurrentCub.Joy ();
 			sessionProgress += happinnessDelta * Time.deltaTime;
 		} else if (sessionProgress > 0f && !_isBarCompleted) {

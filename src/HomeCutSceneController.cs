@@ -38,8 +38,7 @@ public class HomeCutSceneController :  UnityEngine.MonoBehaviour
     {
         if (_dialogsToShow.Count > 0)
         {
-            var dialog = _dialogsToShow.Pop();
-            ShowDialog(dialog);
+            ShowDialog(_dialogsToShow.Pop());
         }
     }
     
@@ -175,7 +174,6 @@ public class HomeCutSceneController :  UnityEngine.MonoBehaviour
     /// </summary>
     void ShowDialog(string key)
     {
-        CutSceneDialog _dialog = dialogs.FirstOrDefault(t => t.dialogName == key);
-        CutSceneController.I.ShowDialog(_dialog);
+        CutSceneController.I.ShowDialog(dialogs.FirstOrDefault(t => t.dialogName == key));
     }
 }

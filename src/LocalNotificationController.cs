@@ -13,9 +13,7 @@ public class LocalNotificationController : MonoBehaviour {
 		if (nb != null)
 		{
 			nb.setLargeIcon("ic_launcher");
-			Notification n = nb.build();
-
-			AndroidNotifications.scheduleNotification(n);
+			AndroidNotifications.scheduleNotification(nb.build());
 		}
 
 	}

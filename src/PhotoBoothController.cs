@@ -121,8 +121,7 @@ public class PhotoBoothController : MonoBehaviour {
 			return;
 			
 		if (Input.GetMouseButtonDown(0)) {
-			TripodController tc = HitTripod();
-			if (tc != null) {
+			if (HitTripod() != null) {
 				_hitTarget = true;
 				// The orbit camera is frozen during a drag so the same mouse motion doesn't also
 				// turn the view; it is turned back on at release.
@@ -179,8 +178,7 @@ public class PhotoBoothController : MonoBehaviour {
 
 		string filename = "screen.png";
 
-		Sprite tempSprite = Sprite.Create(_screenShot, new Rect(0, 0, 400, 400), new Vector2(0.0f, 0.0f));
-		picData.sprite = tempSprite;
+		picData.sprite = Sprite.Create(_screenShot, new Rect(0, 0, 400, 400), new Vector2(0.0f, 0.0f));
 	}
 
 	TripodController HitTripod() {
@@ -188,9 +186,7 @@ public class PhotoBoothController : MonoBehaviour {
 		Ray ray = orbitalCamera.ScreenPointToRay(Input.mousePosition);
 		// Returns null when the first collider hit has no TripodController.
 		if (Physics.Raycast(ray, out hit)) {
-			Transform objectHit = hit.transform;
-			TripodController tc = objectHit.GetComponent<TripodController>();
-			return tc;
+			return hit.transform.GetComponent<TripodController>();
 		}
 		return null;
 	}

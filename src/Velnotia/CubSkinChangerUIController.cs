@@ -88,13 +88,13 @@ namespace Velnotia
 			}
 		}
 
-		private IEnumerator showNotEnoughMoney(float f)
+		private IEnumerator showNotEnoughMoney(float time)
 		{
 			if (CubSkinMoneyNotificator != null)
 			{
 				CubSkinMoneyNotificator.SetActive(true);
 			}
-			yield return new WaitForSeconds(f);
+			yield return new WaitForSeconds(time);
 			if (CubSkinMoneyNotificator != null)
 			{
 				CubSkinMoneyNotificator.SetActive(false);

@@ -137,7 +137,7 @@ namespace Velnotia
         private void Spawn(CubData data)
         {
             Transform point = SpawnPoints[_cubs.Count % SpawnPoints.Length];
-            var cub = (GameObject)Instantiate(CubPrefab, point.position, point.rotation);
+            var cub = Instantiate(CubPrefab, point.position, point.rotation);
             cub.name = "Cub_" + data.id;
             cub.GetComponent<CubIdHolder>().Id = data.id.ToString();
             SetScale(cub, data);

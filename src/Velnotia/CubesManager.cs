@@ -63,8 +63,7 @@ namespace Velnotia
         {
             // Destinations are collected once from children at Start; ones added later are not
             // picked up.
-            Destination[] destinations = GetComponentsInChildren<Destination>();
-            foreach (Destination destination in destinations)
+            foreach (Destination destination in GetComponentsInChildren<Destination>())
                 Destinations.Add(destination);
             Debug.LogFormat("[{0}] : Found {1} destinations", name, Destinations.Count);
         }
@@ -95,9 +94,9 @@ namespace Velnotia
             _currentCub.ChangeDestination();
         }
 
-        private void FindCurrentCub(int value)
+        private void FindCurrentCub(int cubId)
         {
-            CurrentCub = CubesCreator.Instance.GetCub(value).GetComponent<CubController>();
+            CurrentCub = CubesCreator.Instance.GetCub(cubId).GetComponent<CubController>();
         }
 
         private void InitComponents()

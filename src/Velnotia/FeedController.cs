@@ -35,9 +35,7 @@ namespace Velnotia {
 
 			RootMeat.SetActive (true);
 
-			int meatCount = RpgData.MeatCount;
-
-			if (meatCount > 0) {
+			if (RpgData.MeatCount > 0) {
 				InstantiateMeat ();
 			} 
 
@@ -83,7 +81,7 @@ namespace Velnotia {
 			
 
 		void InstantiateMeat(){
-			_lastHam = Instantiate (HamInstnce, positionOfHam, false) as GameObject;
+			_lastHam = Instantiate (HamInstnce, positionOfHam, false);
 		}
 
 		void UpdateMeatNumber(){

@@ -12,11 +12,11 @@ namespace Velnotia {
 
 		bool _isCanEat;
 
-		Vector3 _startTransform;
+		Vector3 _startPosition;
 		Coroutine _coroutine;
 			
 		void Start(){
-			_startTransform = transform.position;
+			_startPosition = transform.position;
 		}
 
 		void Update(){
@@ -69,7 +69,7 @@ namespace Velnotia {
 				t += Time.deltaTime * (Time.timeScale/timeToComeBack);
 				// Lerps from the current position, so it eases in and reaches the start once t is
 				// 1.
-				transform.position = Vector3.Lerp (transform.position, _startTransform, t);
+				transform.position = Vector3.Lerp (transform.position, _startPosition, t);
 				yield return 0;
 			}
 		}

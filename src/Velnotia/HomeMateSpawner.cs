@@ -35,7 +35,7 @@ namespace Velnotia
                 return;
             }
 
-            GameObject mate = Instantiate(MatePrefab, SpawnMateFoundPoint.position, Quaternion.Euler(Vector3.zero));
+            Instantiate(MatePrefab, SpawnMateFoundPoint.position, Quaternion.Euler(Vector3.zero));
             if (OnMateCreated != null)
             {
                 OnMateCreated();
