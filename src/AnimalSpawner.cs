@@ -42,11 +42,10 @@ public class AnimalSpawner : MonoBehaviour
         z += Random.Range(0f, height);
         Vector3 pos = new Vector3(x, h, z);
         Vector3 fpos = pos;
-        bool isPos = Velnotia.SimEngine.Utils.GetTerrainPoint(pos, ref fpos);
 
-        if (isPos)
+        if (Velnotia.SimEngine.Utils.GetTerrainPoint(pos, ref fpos))
         {	
-            GameObject enemy = (GameObject) Instantiate(animalPrefab);
+            GameObject enemy = Instantiate(animalPrefab);
             enemy.transform.position = fpos;
             var enemyLive = enemy.GetComponent<Velnotia.SimEngine.LiveSystem>();
             // Replacements subscribe too, so respawning continues for every later death.

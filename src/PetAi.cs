@@ -47,7 +47,7 @@ public class PetAi : MonoBehaviour
     /// </summary>
     private const float ATTACK_TIME = 3f;
 
-    private AnimalBehaviorTest _target;
+    private AnimalBehaviorTest _body;
     private AnimalMotor _motor; // ссылка на мотор животного
     private Stats _stats; // ссылка на характеристики животного
     private WanderState _wanderingState; // текущее состояние ходьбы
@@ -55,7 +55,7 @@ public class PetAi : MonoBehaviour
     private Vector3 _runDir;
     private Animator _animator;
     private LiveSystem _liveSys;
-    private TextMesh _name;
+    private TextMesh _nameLabel;
 
     private AiState _aiState; // текущее состояние AI
     private List<GameObject> _closeTargets;
@@ -101,16 +101,16 @@ public class PetAi : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        _target         = GetComponent<AnimalBehaviorTest>();
+        _body           = GetComponent<AnimalBehaviorTest>();
         _motor          = GetComponent<AnimalMotor>();
         _stats          = GetComponent<Stats>();
         _animator       = GetComponent<Animator>();
         _liveSys        = GetComponent<LiveSystem>();
-        _name           = GetComponentInChildren<TextMesh>();
+        _nameLabel      = GetComponentInChildren<TextMesh>();
 
-        // _target and _liveSys must be present on the same object, because Start dereferences them
+        // _body and _liveSys must be present on the same object, because Start dereferences them
         // without a check.
-        _target.OnAttackEnded += OnAttackEnded;
+        _body.OnAttackEnded += OnAttackEnded;
         _liveSys.onDied += OnDied;
 
         var ctrl = GetComponent<CharacterController>();
@@ -174,7 +174,7 @@ public class PetAi : MonoBehaviour
 
     public void EndEating()
     {
-        _target.EndEat();
+        _body.EndEat();
         Idle();
     }
 
@@ -192,9 +192,9 @@ public class PetAi : MonoBehaviour
 
         _animator.speed = 1;
 
-        if (_name)
+        if (_nameLabel)
         {
-            _name.gameObject.SetActive(true);
+            _nameLabel.gameObject.SetActive(true);
         }
     }
 
@@ -203,9 +203,9 @@ public class PetAi : MonoBehaviour
         _paused = true;
         _animator.speed = 0;
 
-        if (_name)
+        if (_nameLabel)
         {
-            _name.gameObject.SetActive(false);
+            _nameLabel.gameObject.SetActive(false);
         }
     }
 
@@ -227,8 +227,7 @@ public class PetAi : MonoBehaviour
 
     private void OnDied()
     {
-        var hider = gameObject.AddComponent<BodyHider>();
-        hider.Activate();
+        gameObject.AddComponent<BodyHider>().Activate();
 
         var marker = GetComponent<MapMarker>();
         if (marker != null)
@@ -236,8 +235,7 @@ public class PetAi : MonoBehaviour
             Destroy(marker.MarkerImage.gameObject);
         }
 
-        var spawner = GetComponent<BloodSpawner>();
-        spawner.SpawnBlood();
+        GetComponent<BloodSpawner>().SpawnBlood();
 
         GlobalAudioManager.PlaySound("hero_die");
     }
@@ -288,10 +286,10 @@ public class PetAi : MonoBehaviour
         switch (_wanderingState)
         {
             case WanderState.STATE_IDLE:
-                _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
+                _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_IDLE);
                 break;
             case WanderState.STATE_WALKING:
-                _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
+                _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_WALKING);
                 _motor.Walk();
                 break;
         }
@@ -319,8 +317,7 @@ public class PetAi : MonoBehaviour
         {
             case WanderState.STATE_IDLE:
             {
-                var distanceToPlayer = DistanceToPlayer();
-                if ((distanceToPlayer > RpgPlayerController.Instance.STATS.senseDistance))
+                if ((DistanceToPlayer() > RpgPlayerController.Instance.STATS.senseDistance))
                 {
                     _aiState = AiState.STATE_CHASING;
                 }
@@ -342,9 +339,8 @@ public class PetAi : MonoBehaviour
 
     private void RunToPlayer()
     {
-        var dist = DistanceToPlayer();
         // Within the player's hit distance the pet stops chasing and goes back to wandering.
-        if (dist > RpgPlayerController.Instance.STATS.hitDistance)
+        if (DistanceToPlayer() > RpgPlayerController.Instance.STATS.hitDistance)
         {
             var newForward = RpgPlayerController.Instance.transform.position - transform.position;
             newForward.y = 0;
@@ -365,13 +361,12 @@ public class PetAi : MonoBehaviour
     {
         var dist = Vector3.Distance(transform.position, FamilyPointPos());
 
-        // Despite the name, true means the pet is inside BigRadius.
-        var farAway = dist < RpgPlayerController.Instance.FamilyPoint.BigRadius;
+        var insideBigRadius = dist < RpgPlayerController.Instance.FamilyPoint.BigRadius;
         var closeEnought = dist < RpgPlayerController.Instance.FamilyPoint.SmallRadius;
 
         if (_reachedInner)
         {
-            if (!farAway) _reachedInner = false;
+            if (!insideBigRadius) _reachedInner = false;
             else
             {
                 ChangeRunningSpeed(SmallRangeSpeed);
@@ -442,7 +437,7 @@ public class PetAi : MonoBehaviour
         else
         {
             LookAtTarget();
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+            _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
             _motor.Run();
         }
     }
@@ -452,30 +447,30 @@ public class PetAi : MonoBehaviour
         if ( RpgPlayerController.Instance.IsRunning() && !RpgPlayerController.Instance.IsSwiming)
         {
             RunToPlayerForward(CHASING_SPEED_SMALL_RANGE, CHASING_SPEED_BIG_RANGE);
-            _target.ChangeAnimatorSpeed(1);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+            _body.ChangeAnimatorSpeed(1);
+            _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
             _motor.Run();
         }
         else if ( RpgPlayerController.Instance.IsSwiming && RpgPlayerController.Instance.IsMoving )
         {
             RunToPlayerForward(SWIMMING_SPEED_SMALL_RANGE, SWIMMING_SPEED_BIG_RANGE);
-            _target.ChangeAnimatorSpeed(0.5f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+            _body.ChangeAnimatorSpeed(0.5f);
+            _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
             _motor.Run();
         }
         else if(RpgPlayerController.Instance.IsSwiming && !RpgPlayerController.Instance.IsMoving)
         {
             // A swimming player who is not moving gets one tenth of the swim speed: 0.25 and 0.39.
             RunToPlayerForward(SWIMMING_SPEED_SMALL_RANGE/10, SWIMMING_SPEED_BIG_RANGE/10);
-            _target.ChangeAnimatorSpeed(0.5f);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+            _body.ChangeAnimatorSpeed(0.5f);
+            _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
             _motor.Run();
         }
         else
         {
             RunToPlayer();
-            _target.ChangeAnimatorSpeed(1);
-            _target.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
+            _body.ChangeAnimatorSpeed(1);
+            _body.EnableState(AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING);
             _motor.Run();
         }  
     }
@@ -523,27 +518,27 @@ public class PetAi : MonoBehaviour
         {
             // An open character screen always freezes the AI. Unless IsInteractNotFound is set, an
             // unset FindMate freezes it too.
-            var cond = IsInteractNotFound
+            var isFrozen = IsInteractNotFound
                 ? GameController.Instance.IsOpenedCharacterScreen
                 : GameController.Instance.IsOpenedCharacterScreen || !RpgData.FindMate;
 
-            if (cond)
+            if (isFrozen)
                 return;
         }
 
         if (!_isAttackMode)
         {
-            var st = RpgPlayerController.Instance.BEHAVIOR.State;
-            if (st == AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING)
+            var playerState = RpgPlayerController.Instance.BEHAVIOR.State;
+            if (playerState == AnimalBehaviorTest.AnimalState.ANIMAL_RUNNING)
             {
                 // Starts the delayed chase only on the frame the player enters running, not on
                 // every frame while running.
-                if (_lastPlayerState != st)
+                if (_lastPlayerState != playerState)
                 {
                     StartCoroutine(StartRunIn(0.5f));
                 } 
             }
-            _lastPlayerState = st;
+            _lastPlayerState = playerState;
         }
 
         switch (_aiState)
@@ -557,11 +552,11 @@ public class PetAi : MonoBehaviour
                 break;
             case AiState.STATE_ATTACKING:
                 LookAtTarget();
-                _target.Attack();
+                _body.Attack();
                 break;   
             case AiState.STATE_EATING:
                 LookAtTarget();
-                _target.Eat();
+                _body.Eat();
                 break;
         }
     }

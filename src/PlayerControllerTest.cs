@@ -453,28 +453,28 @@ public class PlayerControllerTest : MonoBehaviour
     private float getVerticalAxis()
     {
         var axis = CnInputManager.GetAxis("Vertical");
-        var axis2 = Input.GetAxis("Vertical");
+        var unityAxis = Input.GetAxis("Vertical");
 
         if (axis != 0.0f)
         {
             return axis;
         }
 
-        return axis2;
+        return unityAxis;
     }
 
     private float getHorizontalAxis()
     {
         // Same precedence as the vertical axis.
         var axis = CnInputManager.GetAxis("Horizontal");
-        var axis2 = Input.GetAxis("Horizontal");
+        var unityAxis = Input.GetAxis("Horizontal");
 
         if (axis != 0.0f)
         {
             return axis;
         }
 
-        return axis2;
+        return unityAxis;
     }
 
     private bool hitBtn()

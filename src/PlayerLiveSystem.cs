@@ -15,7 +15,6 @@ public class PlayerLiveSystem : LiveSystem {
         }
 
         // E.g. base 100 with 3 points at 10 each gives 130.
-        int val = base.GetMaxHealth() + _rpgSys.HealthPts* healthPerPoint;
-        return val;
+        return base.GetMaxHealth() + _rpgSys.HealthPts* healthPerPoint;
     }
 }

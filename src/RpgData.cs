@@ -345,7 +345,7 @@ public class RpgData
     /// </summary>
     public static void OpenHomeElement(HomeItemType homeItemType)
     {
-        RpgDataUtils.SetInt("velnotia_decor_" + homeItemType.ToString(), (int)1);
+        RpgDataUtils.SetInt("velnotia_decor_" + homeItemType.ToString(), 1);
 
         switch(homeItemType)
         {
@@ -390,7 +390,7 @@ public class RpgData
         }
         set
         {
-            RpgDataUtils.SetInt("velnotia_killed_total_killed", (int)value);
+            RpgDataUtils.SetInt("velnotia_killed_total_killed", value);
 
             if(OnKillEnemy != null)
             {
@@ -406,8 +406,7 @@ public class RpgData
     /// </summary>
     public static void AddKilled(ItemName name, int count = 1)
     {
-        int temp = GetKilled(name) + count;
-        RpgDataUtils.SetInt("velnotia_killed_" + name.name, (int)temp);
+        RpgDataUtils.SetInt("velnotia_killed_" + name.name, GetKilled(name) + count);
 
         if (OnKilledNamedEnemy != null)
             OnKilledNamedEnemy(name.name);
@@ -418,11 +417,7 @@ public class RpgData
     }
     public static int GetKilled(ItemName name)
     {
-        int killed = 0;
-
-        killed = RpgDataUtils.GetInt("velnotia_killed_" + name.name, 0);
-
-        return killed;
+        return RpgDataUtils.GetInt("velnotia_killed_" + name.name, 0);
     }
     #endregion
 
@@ -436,7 +431,7 @@ public class RpgData
 
         set
         {
-            RpgDataUtils.SetInt("velnotia_total_cubs_rised", (int)value);
+            RpgDataUtils.SetInt("velnotia_total_cubs_rised", value);
 
             if (OnMissionStatsChanged != null)
                 OnMissionStatsChanged(MissionType.RISE_CUB);
@@ -451,7 +446,7 @@ public class RpgData
 
         set
         {
-            RpgDataUtils.SetInt("velnotia_total_cubs_released", (int)value);
+            RpgDataUtils.SetInt("velnotia_total_cubs_released", value);
 
             if (OnMissionStatsChanged != null)
                 OnMissionStatsChanged(MissionType.RELEASE_CUB);
@@ -631,7 +626,7 @@ public class RpgData
         }
         set
         {
-            RpgDataUtils.SetInt("velnotia_playerhealthpotions", (int)value);
+            RpgDataUtils.SetInt("velnotia_playerhealthpotions", value);
             if (OnPotionsChanged != null) OnPotionsChanged(); 
         }
     }
@@ -645,7 +640,7 @@ public class RpgData
         }
         set
         {
-            RpgDataUtils.SetInt("velnotia_playermanapotions", (int)value);
+            RpgDataUtils.SetInt("velnotia_playermanapotions", value);
             if (OnPotionsChanged != null) OnPotionsChanged(); 
         }
     }

@@ -56,9 +56,9 @@ namespace Velnotia
             var tmp = go.GetComponent<TMPro.TextMeshPro>();
             tmp.color = c;
             tmp.text = text;
-            var v3 = GetOffset();
-            v3.y = 1.1f;
-            go.transform.position = o.transform.position + v3;
+            var offset = GetOffset();
+            offset.y = 1.1f;
+            go.transform.position = o.transform.position + offset;
             return go;
         }
         

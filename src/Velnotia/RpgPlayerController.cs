@@ -293,9 +293,9 @@ namespace Velnotia
 
         public void SetInitialPosition()
         {
-            var pos = FindObjectOfType<PlayerPosMarker>().transform;
-            transform.position = pos.position;
-            transform.rotation = pos.rotation;
+            var marker = FindObjectOfType<PlayerPosMarker>().transform;
+            transform.position = marker.position;
+            transform.rotation = marker.rotation;
         }
 
         public void MakeClosedTargetPeaceful()
@@ -316,14 +316,11 @@ namespace Velnotia
 
         private float GetAngleBehind(Transform other)
         {
-            float angle = 0.0f;
             // The angle is measured from the other object's back direction, so 0 means directly
             // behind.
-            Vector3 up = -other.forward;
+            Vector3 back = -other.forward;
             Vector3 dir = transform.position - other.position;
-            angle = Mathf.Abs(Vector3.Angle(up, dir));
-
-            return angle;
+            return Mathf.Abs(Vector3.Angle(back, dir));
         }
 
         private IEnumerator ShowGameOverScreen()
@@ -391,7 +388,7 @@ namespace Velnotia
         {
             var hits = Physics.OverlapSphere(transform.position, radius);
 
-            MobAi item = null;
+            MobAi closest = null;
             float distance = 0f;
 
             foreach (Collider element in hits)
@@ -400,12 +397,12 @@ namespace Velnotia
 
                 if (mobElement != null)
                 {
-                    if (item == null)
+                    if (closest == null)
                     {
-                        item = mobElement;
+                        closest = mobElement;
                         // Keeps the closest MobAi among overlapping colliders; colliders without
                         // MobAi are ignored.
-                        distance = Vector3.Distance(transform.position, item.transform.position);
+                        distance = Vector3.Distance(transform.position, closest.transform.position);
                     }
                     else
                     {
@@ -414,13 +411,13 @@ namespace Velnotia
                         if (dist < distance)
                         {
                             distance = dist;
-                            item = mobElement;
+                            closest = mobElement;
                         }
                     }
                 }
             }
 
-            return item;
+            return closest;
         }
 
         private MobAi _nearest;
@@ -839,8 +836,8 @@ namespace Velnotia
 
                     // Blood overlay alpha ramps linearly from 0.2 at 40% health to 0.9 at zero
                     // health; at 20% health it is 0.7 * 0.5 + 0.2 = 0.55.
-                    float multy = 0.7f * (1f - perc / 0.4f) + 0.2f;
-                    BloodHudUIController.Instance.SetBloodMaxAlpha(multy);
+                    float alpha = 0.7f * (1f - perc / 0.4f) + 0.2f;
+                    BloodHudUIController.Instance.SetBloodMaxAlpha(alpha);
                 }
             }
         }

@@ -192,7 +192,7 @@ namespace Velnotia.SimEngine
 
         public float getXpLevel()
         {
-            return (float) currentXp / maxXP;
+            return currentXp / maxXP;
         }
 
         public void incXp(float value)
