@@ -79,8 +79,7 @@ public abstract class AbstractSkinChanger : MonoBehaviour
         if (IsInStorage(skinId))
             return;
 
-        string record = skinId + ";";
-        records += record;
+        records += skinId + ";";
 
         PlayerPrefs.SetString(storageKey, records);
     }

@@ -47,12 +47,12 @@ public class AchivmentsButtonController : AbstractButton
 
     private void setUpSelfView()
     {
-        bool result = IsMissionCompleted();
+        bool isCompleted = IsMissionCompleted();
 
         _badgeData = BadgesController.Instance.GetBadgetData(missionType);
         _img.sprite = _badgeData.image;
 
         // Locked badges are drawn at 0.3 alpha.
-        _img.color = new Color(_img.color.r, _img.color.g, _img.color.b, result ? 1f : 0.3f);
+        _img.color = new Color(_img.color.r, _img.color.g, _img.color.b, isCompleted ? 1f : 0.3f);
     }
 }

@@ -162,10 +162,9 @@ public class AssetBundleManager : MonoBehaviour
         InvokeAction(OnBundleListUpdated);
     }
 
-    private AssetBundleList LoadList(string bundlePath)
+    private AssetBundleList LoadList(string listPath)
     {
-        AssetBundleList list = FileUtils.EncryptedJsonFileToObject<AssetBundleList>(bundlePath);
-        return list;
+        return FileUtils.EncryptedJsonFileToObject<AssetBundleList>(listPath);
     }
 
     public void DownloadBundleList()
@@ -295,8 +294,7 @@ public class AssetBundleManager : MonoBehaviour
         _actions = actions;
         _downloadProgress = 0f;
 
-        var bundleItem = _availableBundles[name];
-        StartCoroutine(StartDownload(bundleItem));
+        StartCoroutine(StartDownload(_availableBundles[name]));
     }
 
     IEnumerator StartDownload(BundleItem bundle)
@@ -538,8 +536,7 @@ public class AssetBundleManager : MonoBehaviour
 
     private void DownloadProgressCallback(object sender, DownloadProgressChangedEventArgs e)
     {
-        float progress = e.ProgressPercentage / 100.0f;
-        _downloadProgress = progress;
+        _downloadProgress = e.ProgressPercentage / 100.0f;
     }
 
     public bool BundleLoaded()
@@ -554,9 +551,9 @@ public class AssetBundleManager : MonoBehaviour
             DeleteVersionFiles(i);
     }
 
-    private void DeleteVersionFiles(int i)
+    private void DeleteVersionFiles(int version)
     {
-        string path = "v" + i.ToString();
+        string path = "v" + version.ToString();
         BundleUtils.DeleteBundlesSubdir(path);
     }
 

@@ -10,11 +10,11 @@ public class BundleItem
     public BundleItem()
     { }
 
-    public BundleItem(string bundleName, string description, int p)
+    public BundleItem(string bundleName, string description, int bundlePrice)
     {
         name = bundleName;
         descName = description;
-        price = p;
+        price = bundlePrice;
     }
     public override String ToString()
     {

@@ -71,7 +71,7 @@ public class BundleListViewController : MonoBehaviour
 
     private BundleView CreateBundleView(BundleItem bundle)
     {
-        var go = (GameObject)Instantiate(viewPrefab);
+        var go = Instantiate(viewPrefab);
         BundleView view = go.GetComponent<BundleView>();
         RectTransform rect = go.GetComponent<RectTransform>();
 

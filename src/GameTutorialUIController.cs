@@ -122,10 +122,10 @@ public class GameTutorialUIController : MonoBehaviour
 	{
 		var index = GetIndexByName (elem.name);
 		// An unknown name yields -1, which ShowElementByIndex rejects with a logged error.
-		StartCoroutine (showLevelUpTipWithDelay (index, elem.delay, elem.IsUseDescription));
+		StartCoroutine (showTipWithDelay (index, elem.delay, elem.IsUseDescription));
 	}
 
-	IEnumerator showLevelUpTipWithDelay (int index, float time, bool IsUseDescription)
+	IEnumerator showTipWithDelay (int index, float time, bool IsUseDescription)
 	{
         // Hidden first, so an element with no hint key leaves the description window closed.
         RootDescriptionWindow.SetActive (false);

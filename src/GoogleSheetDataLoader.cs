@@ -60,8 +60,8 @@ public class GoogleSheetDataLoader : MonoBehaviour
         {
             if (string.Compare(objTypeNames[0], TABLE_NAME) == 0)
             {
-                var obj = GSFUJsonHelper.JsonArray<AnimalStats>(jsonData[0]);
-                foreach (var item in obj)
+                var rows = GSFUJsonHelper.JsonArray<AnimalStats>(jsonData[0]);
+                foreach (var item in rows)
                 {
                     // Dictionary.Add throws on a duplicate name, so repeated names or a second
                     // response stop parsing at that row.

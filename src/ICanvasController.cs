@@ -23,12 +23,11 @@ public class ICanvasController
     public virtual void SpawnInfoLabel(string text)
     {
         Text label = GameObject.Instantiate(_linkSaver.infoLabelPrefab);
-        Vector3 left = label.rectTransform.position;
+        Vector3 position = label.rectTransform.position;
         label.rectTransform.localScale = Vector3.one;
-        label.rectTransform.position = left;
-        Vector3 offset = new Vector3(0, -179, 0);
+        label.rectTransform.position = position;
         label.text = text;
-        label.rectTransform.localPosition = offset;
+        label.rectTransform.localPosition = new Vector3(0, -179, 0);
         label.rectTransform.anchoredPosition = new Vector2(0, -179);
         GameObject.Destroy(label.gameObject, 3);
     }

@@ -29,12 +29,12 @@ public class PlayerPrefsMigration : MonoBehaviour
             // Unity stores Android PlayerPrefs in the app's shared_prefs XML file, named after the
             // bundle identifier.
             string filePath = String.Format("/data/data/{0}/shared_prefs/{1}.xml", Application.identifier, Application.identifier);
-            string[] array = new string[0];
+            string[] keys = new string[0];
             var fileInfo = new System.IO.FileInfo(filePath);
             Debug.Log("[PlayerPrefsMigration]: fileInfo " + fileInfo.ToString());
             if (!fileInfo.Exists)
             {
-                return array;
+                return keys;
             }
             
             var xmlDocument = new XmlDocument();
@@ -47,46 +47,43 @@ public class PlayerPrefsMigration : MonoBehaviour
                 Debug.Log("[PlayerPrefsMigration] node: " + node.ToString());
             }
             Debug.Log("*****************************************");
-            var dict = new Dictionary<string, object>();
             // The same file is read again through PlistCS and cast to a string-keyed dictionary.
             // The cast throws if the parser returns anything else.
-            dict = (Dictionary<string, object>)PlistCS.Plist.readPlist(fileInfo.FullName);
-            array = new string[dict.Count];
-            dict.Keys.CopyTo(array, 0);
+            var dict = (Dictionary<string, object>)PlistCS.Plist.readPlist(fileInfo.FullName);
+            keys = new string[dict.Count];
+            dict.Keys.CopyTo(keys, 0);
             ShowAllPlayerPrefs(dict);
-            return array;
+            return keys;
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             var prefsPath = String.Format("/Apps/{0}/Library/Preferences/{1}.plist", Application.identifier, Application.identifier);
 
             Debug.Log("[PlayerPrefsMigration] prefsPath: " + prefsPath);
-            string[] array = new string[0];
+            string[] keys = new string[0];
             if (System.IO.File.Exists(prefsPath))
             {
                 var fileInfo = new System.IO.FileInfo(prefsPath);
-                var dict = new Dictionary<string, object>();
-                dict = (Dictionary<string, object>)PlistCS.Plist.readPlist(fileInfo.FullName);
-                array = new string[dict.Count];
-                dict.Keys.CopyTo(array, 0);
+                var dict = (Dictionary<string, object>)PlistCS.Plist.readPlist(fileInfo.FullName);
+                keys = new string[dict.Count];
+                dict.Keys.CopyTo(keys, 0);
                 ShowAllPlayerPrefs(dict);
             }
             
-            return array;
+            return keys;
         }
         else
         {
-            string[] array = new string[0];
-            return array;
+            return new string[0];
         }
     }
 
     /// <summary>
     /// Only string, int and float values are logged; other value types are skipped silently.
     /// </summary>
-    void ShowAllPlayerPrefs(Dictionary<string, object> keys)
+    void ShowAllPlayerPrefs(Dictionary<string, object> prefs)
     {
-        foreach (var keyVal in keys)
+        foreach (var keyVal in prefs)
         {
             var key = keyVal.Key;
             var val = keyVal.Value;

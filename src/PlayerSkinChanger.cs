@@ -8,7 +8,7 @@ public class PlayerSkinChanger : AbstractSkinChanger
         _id = GetComponent<ObjectId>().Id;
         SetUpCurrentSkin();
         // Makes sure the player always owns the first configured skin.
-        AddToStorage((int) SkinsConfig.SkinsData[0].skinId);
+        AddToStorage(SkinsConfig.SkinsData[0].skinId);
     }
 
     public override void SetUpCurrentSkin()

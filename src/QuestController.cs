@@ -144,13 +144,12 @@ public class QuestController : MonoBehaviour {
   }
 
   public int GetOBjectCount(string questId, string itemName) {
-    return (int)PlayerPrefs.GetInt("velnotia_questsys_count_" + questId + "_" + itemName, 0);
+    return PlayerPrefs.GetInt("velnotia_questsys_count_" + questId + "_" + itemName, 0);
   }
 
   public bool QuestCompelted(string questId) {
-    Quest quest = CurrentQuest;
     // An empty item list counts as completed.
-    foreach (QuestItems item in quest.items) {
+    foreach (QuestItems item in CurrentQuest.items) {
       int itemCount = GetOBjectCount(questId, item.itemName.name);
       if (itemCount < item.itemNumber) {
           return false;
@@ -166,8 +165,7 @@ public class QuestController : MonoBehaviour {
     if (GetCurrentQuestState() == QuestState.QUEST_ACTIVE ) {
       Debug.Log("Checking in item [" + itemName.name + "]. Current quest: [" + CurrentQuest.questId + "]");
       Quest quest = CurrentQuest;
-      List<QuestItems> sortedQuestItems = quest.items;
-      foreach (QuestItems item in sortedQuestItems) {
+      foreach (QuestItems item in quest.items) {
       if (item.itemName.name == itemName.name) {
           IncObjectCount(quest.questId, itemName.name);
           break;
@@ -190,8 +188,7 @@ public class QuestController : MonoBehaviour {
 
   public QuestState GetQuestState(string id) {
     // Quests with no stored state read 0, which is QUEST_NOT_OPENED.
-    int state = PlayerPrefs.GetInt("velnotia_questsys_" + id, 0);
-    return (QuestState)state;
+    return (QuestState)PlayerPrefs.GetInt("velnotia_questsys_" + id, 0);
   }
 
   public QuestState GetCurrentQuestState() {

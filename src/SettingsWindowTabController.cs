@@ -59,7 +59,7 @@ public class SettingsWindowTabController : MonoBehaviour
     {
         lazyQuality = (QualityController.LevelOfQuality)value;
 
-        if((int)lazyQuality != (int)RpgData.QualityLevel)
+        if(lazyQuality != RpgData.QualityLevel)
             restartWindow.SetActive(true);
     }
 }

@@ -29,9 +29,8 @@ public class SkinChangerButtonViewController : MonoBehaviour
 
     public void SetCurrentSelectedSkin()
     {
-        var currentSelectedSkin = SkinManager.Instance.GetCurrentSkinData();
         // The current skin data is passed as the button index.
-        SetPressed(currentSelectedSkin);
+        SetPressed(SkinManager.Instance.GetCurrentSkinData());
         if(CharacterWindowUIController.Instance != null)
             CharacterWindowUIController.Instance.SetStateSkinPrice(false);
         if (CubSkinChangerUIController.Instance != null)

@@ -125,8 +125,7 @@ public class SkinManager : MonoBehaviour
 	/// </summary>
 	public bool IsCubAndInstantiated ()
 	{
-		var rpc = GameSkinChanger.gameObject.GetComponent <RpgPlayerController> ();
-		return rpc == null;
+		return GameSkinChanger.gameObject.GetComponent <RpgPlayerController> () == null;
 	}
 
 	/// <summary>
